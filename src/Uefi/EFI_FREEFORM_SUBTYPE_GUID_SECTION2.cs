@@ -1,0 +1,13 @@
+namespace Uefi {
+    using System;
+    using System.Runtime.InteropServices;
+
+    /// <summary>
+    /// Laid out as declared: common header, then SubTypeGuid, then raw data.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Pack = 1)]
+    public struct EFI_FREEFORM_SUBTYPE_GUID_SECTION2 {
+        public EFI_COMMON_SECTION_HEADER    CommonHeader;
+        public Guid                         SubTypeGuid;
+    }
+}
