@@ -146,15 +146,15 @@ namespace UefiBiosEditor
                     {
                         node = tempNode.Nodes.Add("formid = 0x" + refStatement.FormId.ToString("X4"));
                     }
-                    if (refStatement.RefType >= 1)
+                    if (refStatement.RefType >= FormBrowserRef.HiiRefType.EFI_IFR_REF2)
                     {
                         node = tempNode.Nodes.Add("question = 0x" + refStatement.Question.ToString("X4"));
                     }
-                    if (refStatement.RefType >= 2)
+                    if (refStatement.RefType >= FormBrowserRef.HiiRefType.EFI_IFR_REF3)
                     {
                         node = tempNode.Nodes.Add("formsetguid = " + refStatement.FormSetGuid.ToString().ToUpper());
                     }
-                    if (refStatement.RefType >= 3)
+                    if (refStatement.RefType >= FormBrowserRef.HiiRefType.EFI_IFR_REF4)
                     {
                         node = tempNode.Nodes.Add("devicepath = 0x" + refStatement.DevicePath.ToString("X4") + " (" + hii.GetString(refStatement.DevicePath, "") + ")");
                     }
@@ -707,7 +707,7 @@ namespace UefiBiosEditor
                 tn2.Tag = volume.ExtHeader;
                 TreeNode tn3 = tn.Nodes.Add("ExtEntry");
                 tn3.Tag = volume.ExtEntry;
-                if (volume.ExtEntry.ExtEntryType == (ushort)ExtEntry.ExtType.EFI_FIRMWARE_VOLUME_EXT_ENTRY_TYPE_GUID)
+                if (volume.ExtEntry.ExtEntryType == EfiFirmwareVolumeExtEntry.EFI_FV_EXT_TYPE_GUID_TYPE)
                 {
                     EfiFirmwareVolumeExtEntryGuidType ext = (EfiFirmwareVolumeExtEntryGuidType)volume.ExtEntry;
                     TreeNode tn4 = tn3.Nodes.Add("WinCertUefiGuid");
@@ -761,7 +761,7 @@ namespace UefiBiosEditor
                     foreach (NvramVariable variable in file.NvarStorage.VariableList)
                     {
                         TreeNode tn4;
-                        if ((variable.Flags & (byte)NvramVariable.AttributesMask.NVRAM_VAR_FLAG_DATA_ONLY) > 0)
+                        if ((variable.Flags & NvramVariable.NVRAM_FLAG_DATA_ONLY) > 0)
                         {
                             tn4 = tn3.Nodes.Add("DATA_ONLY[" + variable.Name + "]");
                         }
