@@ -159,8 +159,22 @@ namespace Uefi
             // header and the variable area.
             if(mBinary.Length > mNvstorageOffset + mNvstorageLength)
             {
-                EFI_FAULT_TOLERANT_WORKING_BLOCK_HEADER ftwh = CommonMethod.ConvertDataToStructure<EFI_FAULT_TOLERANT_WORKING_BLOCK_HEADER>(mBinary, mNvstorageOffset + mNvstorageLength);
-                FaultTolerant = new FaultTolerant(ftwh, mBinary, mNvstorageOffset + mNvstorageLength, (int)fvh.FvLength - fvh.HeaderLength - removeBytes - mNvstorageLength);
+                // The working block may start some blocks later (an event log area can sit in
+                // between): its signature is looked for block by block up to the volume end.
+                int ftwOffset = mNvstorageOffset + mNvstorageLength;
+                int ftwSize = (int)fvh.FvLength - fvh.HeaderLength - removeBytes - mNvstorageLength;
+                EFI_FAULT_TOLERANT_WORKING_BLOCK_HEADER ftwh = CommonMethod.ConvertDataToStructure<EFI_FAULT_TOLERANT_WORKING_BLOCK_HEADER>(mBinary, ftwOffset);
+                for(int at = (ftwOffset & ~0xFFF) + 0x1000; ftwh.Signature != EdkiiWorkingBlockSignatureGuid && at < ftwOffset + ftwSize; at += 0x1000)
+                {
+                    EFI_FAULT_TOLERANT_WORKING_BLOCK_HEADER next = CommonMethod.ConvertDataToStructure<EFI_FAULT_TOLERANT_WORKING_BLOCK_HEADER>(mBinary, at);
+                    if(next.Signature == EdkiiWorkingBlockSignatureGuid)
+                    {
+                        ftwh = next;
+                        ftwSize -= at - ftwOffset;
+                        ftwOffset = at;
+                    }
+                }
+                FaultTolerant = new FaultTolerant(ftwh, mBinary, ftwOffset, ftwSize);
             }
         }
 
