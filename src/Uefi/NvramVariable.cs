@@ -268,7 +268,7 @@ namespace Uefi
 			Array.Copy(mData, 0, nvram, nvarNameOffset, mData.Length);
 
 			// Get extend header
-			if ((mNvar.Flags & NVRAM_FLAG_EXT_HEADER) > 0 && mExtSize > 3)
+			if ((mNvar.Flags & NVRAM_FLAG_EXT_HEADER) > 0 && mExtSize >= 3)
 			{
 				nvram[mNvar.Size - mExtSize] = mExtFlags;
 				nvram[mNvar.Size - 2] = (Byte)(mExtSize);
@@ -807,7 +807,7 @@ namespace Uefi
 			// Replace the indexed GUID to real GUID
 			foreach (NvramVariable v in VariableList)
 			{
-				if ((v.Flags & NvramVariable.NVRAM_FLAG_DATA_ONLY) == 0)
+				if ((v.Flags & (NvramVariable.NVRAM_FLAG_DATA_ONLY | NvramVariable.NVRAM_FLAG_GUID)) == 0)
 				{
 					if (v.GuidIndex < mGuidList.Count)
 					{

@@ -26,7 +26,7 @@ namespace Uefi
 			mWinCertUefiGUid = winCert;
 			mBinary = image;
 			mDataOffsetInBinary  = offset;
-			mDataLengthInBinary = (int)winCert.Hdr.dwLength - 16;
+			mDataLengthInBinary = (int)winCert.Hdr.dwLength;
 			mCertBlock = null;
 			if (mWinCertUefiGUid.CertType == gEfiCertTypeRsa2048Sha256Guid)
 			{
