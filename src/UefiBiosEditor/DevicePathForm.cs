@@ -29,33 +29,20 @@ namespace UefiBiosEditor
         /// </summary>
         void BtnToBytes_Click(object sender, EventArgs e)
         {
-            try
+            List<byte> bytes = new List<byte>();
+            foreach (DevicePathConverter.DevicePath dp in DevicePathConverter.DevicePath.ConvertTextToDevicePath(txtText.Text))
             {
-                List<byte> bytes = new List<byte>();
-                foreach (DevicePathConverter.DevicePath dp in DevicePathConverter.DevicePath.ConvertTextToDevicePath(txtText.Text))
-                {
-                    bytes.AddRange(dp.GetBytes());
-                }
-                bytes.AddRange(EndNode);
-                txtBytes.Text = BitConverter.ToString(bytes.ToArray()).Replace("-", " ");
+                bytes.AddRange(dp.GetBytes());
             }
-            catch (Exception ex)
-            {
-                MessageBox.Show(ex.Message, "Device Path", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-            }
+            bytes.AddRange(EndNode);
+            txtBytes.Text = BitConverter.ToString(bytes.ToArray()).Replace("-", " ");
         }
 
         void BtnToText_Click(object sender, EventArgs e)
         {
-            try
-            {
-                byte[] data = CommonMethod.StringToByteArray(txtBytes.Text);
-                txtText.Text = DevicePathConverter.DevicePath.ConvertDevicePathToText(DevicePathConverter.DevicePath.ByteArrayToDevicePath(data));
-            }
-            catch (Exception ex)
-            {
-                MessageBox.Show(ex.Message, "Device Path", MessageBoxButtons.OK, MessageBoxIcon.Hand);
-            }
+            // The nodes are read up to the end node, so bytes with or without it give the same text.
+            byte[] data = CommonMethod.StringToByteArray(txtBytes.Text);
+            txtText.Text = DevicePathConverter.DevicePath.ConvertDevicePathToText(DevicePathConverter.DevicePath.ByteArrayToDevicePath(data));
         }
     }
 }

@@ -181,9 +181,6 @@ namespace UefiBiosEditor
                 CurrentNvStorage.VariableList.Add(sourceVariable);
             }
 
-            // Select moved varialbe
-            lvVariable.Items[targetindex].Selected = true;
-
             // Update all indexes
             for (int i = 0; i < lvVariable.Items.Count; i++)
             {
@@ -192,6 +189,13 @@ namespace UefiBiosEditor
                 // move shifts every item between source and target.
                 lvi.Text = (CurrentNvStorage.VariableList.IndexOf((EfiVariable)lvi.Tag) + 1).ToString();
             }
+
+            // Mono sorts again on Insert, by the old numbers, so the rows take their new places
+            // only when sorted after the renumbering.
+            lvVariable.Sort();
+
+            // Select moved varialbe
+            lvVariable.Items[targetindex].Selected = true;
         }
 
         private void lvVariable_KeyDown(object sender, KeyEventArgs e)
@@ -747,15 +751,19 @@ namespace UefiBiosEditor
                 CurrentDellVariable.PositionList.Add(sourceVariable);
             }
 
-            // Select moved varialbe
-            lvDellVariable.Items[targetindex].Selected = true;
-
             // Update all indexes
             for (int i = 0; i < lvDellVariable.Items.Count; i++)
             {
                 ListViewItem lvi = lvDellVariable.Items[i];
                 lvi.Text = (CurrentDellVariable.PositionList.IndexOf((DellVariable2.StorePosition)lvi.Tag) + 1).ToString();
             }
+
+            // Mono sorts again on Insert, by the old numbers, so the rows take their new places
+            // only when sorted after the renumbering.
+            lvDellVariable.Sort();
+
+            // Select moved varialbe
+            lvDellVariable.Items[targetindex].Selected = true;
         }
 
         private void lvDellVariable_KeyDown(object sender, KeyEventArgs e)
