@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Be.Windows.Forms;
+using Uefi;
+using Xunit;
+
+namespace UefiBiosEditor.Tests
+{
+    /// <summary>
+    /// The main window and the image tab as a user drives them: the real FirmwareForm opens the
+    /// OVMF images on its background worker, and menu items, buttons and handlers run as they do
+    /// on a click. Modal dialogs are answered by a timer that ticks inside their loop.
+    /// </summary>
+    public class MainWindowTests
+    {
+        const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+
+        static T Get<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, Members).GetValue(owner);
+        }
+
+        static object Call(object owner, string name, params object[] args)
+        {
+            return owner.GetType().GetMethod(name, Members).Invoke(owner, args);
+        }
+
+        static void Pump(Func<bool> done)
+        {
+            Stopwatch watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                Assert.True(watch.Elapsed < TimeSpan.FromMinutes(2), "timed out");
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        /// <summary>
+        /// Runs answer on the first visible T as soon as a modal loop shows it.
+        /// </summary>
+        static void WhenShown<T>(Action<T> answer) where T : Form
+        {
+            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            timer.Interval = 50;
+            timer.Tick += (s, e) =>
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null) return;
+                timer.Dispose();
+                answer(form);
+            };
+            timer.Start();
+        }
+
+        static FirmwareForm Start()
+        {
+            FirmwareForm form = new FirmwareForm();
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        /// <summary>
+        /// Opens the file as File > Open does, and waits for its tab.
+        /// </summary>
+        static UefiUserControl Open(FirmwareForm form, string path)
+        {
+            TabControl tabs = Get<TabControl>(form, "tabControl1");
+            int count = tabs.TabCount;
+            Call(form, "OpenFirmwareImageFromPath", path);
+            Pump(() => tabs.TabCount > count);
+            return form.CurrentUefiUserControl;
+        }
+
+        static void ShowPage(UefiUserControl uc, string page)
+        {
+            Get<TabControl>(uc, "tabControl1").SelectedTab = Get<TabPage>(uc, page);
+        }
+
+        static void Select(ListView lv, ListViewItem item)
+        {
+            lv.FocusedItem = item;
+            item.Selected = true;
+            Application.DoEvents();
+        }
+
+        static List<string> Column(ListView lv, int column)
+        {
+            return lv.Items.Cast<ListViewItem>().Select(i => i.SubItems[column].Text).ToList();
+        }
+
+        [Fact]
+        public void OpeningOvmfAddsATabWhoseLayoutHoldsEveryControl()
+        {
+            using (FirmwareForm form = Start())
+            {
+                Assert.Equal("UEFI BIOS Editor", form.Text);
+                bool about = false;
+                WhenShown<Form>(f => { about = f.Text == "About"; f.Close(); });
+                Get<ToolStripMenuItem>(form, "tsmiMainAbout").PerformClick();
+                Assert.True(about);
+
+                UefiUserControl uc = Open(form, Firmware.OvmfPath);
+                Assert.Equal("UEFI BIOS Editor - OVMF.fd", form.Text);
+                TabControl pages = Get<TabControl>(uc, "tabControl1");
+                Assert.Equal(new[] { "Firmware", "Variable", "VFR", "PCD" }, pages.TabPages.Cast<TabPage>().Select(p => p.Text));
+                ListBox log = Get<ListBox>(form, "lbFwLog");
+                Assert.Contains(log.Items.Cast<string>(), l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^Found [1-9]\d* FVs in root\.$"));
+
+                // Every declared control hangs under the tab, or under a page that OVMF has no data for.
+                string[] absentPages = { "tpDellVariable", "tpFit", "tpMicrocode" };
+                List<Control> controls = new List<Control>();
+                foreach (FieldInfo field in typeof(UefiUserControl).GetFields(Members).Where(f => f.DeclaringType == typeof(UefiUserControl)))
+                {
+                    object value = field.GetValue(uc);
+                    if (value is Control)
+                    {
+                        Control top = (Control)value;
+                        while (top.Parent != null) top = top.Parent;
+                        Assert.True(top == form || absentPages.Contains(top.Name) || top is ContextMenuStrip, field.Name + " is not laid out");
+                        controls.Add((Control)value);
+                    }
+                    else if (value is ToolStripItem)
+                    {
+                        Assert.True(((ToolStripItem)value).Owner != null, field.Name + " is on no strip or menu");
+                    }
+                    else if (value is ColumnHeader)
+                    {
+                        Assert.True(((ColumnHeader)value).ListView != null, field.Name + " is in no list");
+                    }
+                }
+                foreach (ContextMenuStrip menu in typeof(UefiUserControl).GetFields(Members).Select(f => f.GetValue(uc)).OfType<ContextMenuStrip>())
+                {
+                    Assert.Contains(controls, c => c.ContextMenuStrip == menu);
+                }
+                foreach (string name in new[] { "cbAttrBit_0", "cbAttrBit_6", "cbDellVariableFlags_0", "cbDellVariableFlags_4" })
+                {
+                    Assert.Single(uc.Controls.Find(name, true));
+                }
+
+                // The image node shows the image in the grid and its bytes in the hex view,
+                // and the status strip follows the caret ("_FVH" of the first volume at 0x28).
+                TreeView tree = Get<TreeView>(uc, "tvFiles");
+                tree.SelectedNode = tree.Nodes[0];
+                Assert.Same(uc.FirmwareImage, Get<PropertyGrid>(uc, "propertyGrid1").SelectedObject);
+                HexBox hexBox = Get<HexBox>(uc, "hexBoxFirmware");
+                Assert.Equal(new FileInfo(Firmware.OvmfPath).Length, hexBox.ByteProvider.Length);
+                hexBox.SelectionStart = 0x28;
+                Assert.Equal("Offset: 40 (0x28)", Get<ToolStripStatusLabel>(uc, "tsslFirmwareOffset").Text);
+                Assert.Equal("Bit: 01011111", Get<ToolStripStatusLabel>(uc, "tsslFirmwareBit").Text);
+
+                // A middle click on the tab header closes it and drops the image.
+                System.Drawing.Rectangle header = Get<TabControl>(form, "tabControl1").GetTabRect(0);
+                Call(form, "TabControl1_MouseClick", null, new MouseEventArgs(MouseButtons.Middle, 1, header.X + 5, header.Y + 5, 0));
+                Assert.Empty(form.FirmwareImageList);
+                Assert.False(Get<ToolStripMenuItem>(form, "tsmiMainSave").Enabled);
+            }
+        }
+
+        [Fact]
+        public void FindAndGoToOffsetMoveTheCaretOfTheCurrentHexView()
+        {
+            byte[] image = Firmware.Read(Firmware.OvmfPath);
+            List<int> hits = Enumerable.Range(0, image.Length - 3).Where(i => Encoding.ASCII.GetString(image, i, 4) == "_FVH").ToList();
+            using (FirmwareForm form = Start())
+            {
+                UefiUserControl uc = Open(form, Firmware.OvmfPath);
+                TreeView tree = Get<TreeView>(uc, "tvFiles");
+                tree.SelectedNode = tree.Nodes[0];
+                HexBox hexBox = uc.GetCurrentHexBox;
+
+                Get<ToolStripMenuItem>(form, "tsmiMainFind").PerformClick();
+                FindForm find = Get<FindForm>(form, "findForm");
+                Assert.True(find.Visible);
+                Get<TextBox>(find, "txtKeyword").Text = "_fvh";
+                Get<Button>(find, "btnFindNext").PerformClick();
+                Assert.Equal(hits[0], hexBox.SelectionStart);
+                form.FindInHex();
+                Assert.Equal(hits[1], hexBox.SelectionStart);
+
+                // Match case finds nothing and leaves the caret; hex wraps to the first hit.
+                Get<CheckBox>(find, "cbMatchCase").Checked = true;
+                form.FindInHex();
+                Assert.Equal(hits[1], hexBox.SelectionStart);
+                Get<RadioButton>(find, "rbHex").Checked = true;
+                Get<TextBox>(find, "txtKeyword").Text = "5F 46 56 48";
+                hexBox.SelectionStart = hits.Last() + 1;
+                form.FindInHex();
+                Assert.Equal(hits[0], hexBox.SelectionStart);
+
+                // Closing hides the single instance, which Edit > Find shows again.
+                find.Close();
+                Assert.False(find.IsDisposed || find.Visible);
+                Get<ToolStripMenuItem>(form, "tsmiMainFind").PerformClick();
+                Assert.True(find.Visible);
+
+                WhenShown<GoToOffsetForm>(f => { Get<TextBox>(f, "txtOffset").Text = "0x1F0"; Get<Button>(f, "btnOK").PerformClick(); });
+                Get<ToolStripMenuItem>(form, "tsmiMainGoToOffset").PerformClick();
+                Assert.Equal(0x1F0, hexBox.SelectionStart);
+            }
+        }
+
+        [Fact]
+        public void AddedAndEditedVariablesAreInTheRebuiltImage()
+        {
+            string saved = Path.GetTempFileName();
+            try
+            {
+                using (FirmwareForm form = Start())
+                {
+                    UefiUserControl uc = Open(form, Firmware.VarsPath);
+                    ShowPage(uc, "tpVariable");
+                    ListView lv = Get<ListView>(uc, "lvVariable");
+                    int before = lv.Items.Count;
+
+                    // Mono sorts on every Add; the rows must still keep storage order.
+                    for (int i = 0; i < 20; i++) Get<ToolStripMenuItem>(uc, "tsmiLvVariableAdd").PerformClick();
+                    Assert.Equal(Enumerable.Range(1, before + 20).Select(n => n.ToString()), Column(lv, 0));
+
+                    Select(lv, lv.Items[lv.Items.Count - 1]);
+                    EfiVariable variable = (EfiVariable)lv.FocusedItem.Tag;
+                    Get<TextBox>(uc, "txtVariableName").Text = "Edited";
+                    ((DynamicByteProvider)Get<HexBox>(uc, "hexBoxVariable").ByteProvider).WriteByte(0, 0x5A);
+                    for (int bit = 0; bit < 7; bit++) Get<CheckBox>(uc, "cbAttrBit_" + bit).Checked = bit < 3;
+                    Get<Button>(uc, "btnVariableUpdate").PerformClick();
+                    Assert.Equal("Edited", lv.FocusedItem.SubItems[2].Text);
+                    Assert.Equal("00000007", lv.FocusedItem.SubItems[4].Text);
+
+                    // The Delete key drops the focused variable from list and store.
+                    Select(lv, lv.Items[0]);
+                    EfiVariable first = (EfiVariable)lv.Items[0].Tag;
+                    Call(uc, "lvVariable_KeyDown", lv, new KeyEventArgs(Keys.Delete));
+                    Assert.DoesNotContain(first, uc.CurrentNvStorage.VariableList);
+                    Assert.Equal(before + 19, lv.Items.Count);
+
+                    File.WriteAllBytes(saved, form.CurrentFirmwareImage.Build());
+                    UefiUserControl reopened = Open(form, saved);
+                    EfiVariable stored = reopened.CurrentNvStorage.GetVariable("Edited", variable.VendorGuid);
+                    Assert.NotNull(stored);
+                    Assert.Equal(new byte[] { 0x5A }, stored.Data);
+                    Assert.Equal(7u, stored.Attributes);
+                    Assert.Equal(before + 19, reopened.CurrentNvStorage.VariableList.Count(v => !v.Deleted));
+                }
+            }
+            finally
+            {
+                File.Delete(saved);
+            }
+        }
+
+        [Fact]
+        public void DraggingARowReordersTheStoreAndClickingAColumnSorts()
+        {
+            using (FirmwareForm form = Start())
+            {
+                UefiUserControl uc = Open(form, Firmware.VarsMsPath);
+                ShowPage(uc, "tpVariable");
+                ListView lv = Get<ListView>(uc, "lvVariable");
+                Assert.True(lv.Items.Count >= 4);
+
+                ListViewItem source = lv.Items[0];
+                EfiVariable moved = (EfiVariable)source.Tag;
+                lv.InsertionMark.Index = 2;
+                lv.InsertionMark.AppearsAfterItem = true;
+                Call(uc, "lvVariable_DragDrop", lv, new DragEventArgs(new DataObject(source), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                List<EfiVariable> store = uc.CurrentNvStorage.VariableList;
+                Assert.Equal(2, store.IndexOf(moved));
+                Assert.Equal(lv.Items.Cast<ListViewItem>().Select(i => (EfiVariable)i.Tag), store.Where(v => lv.Items.Cast<ListViewItem>().Any(i => i.Tag == v)));
+                Assert.Same(moved, lv.SelectedItems[0].Tag);
+
+                Call(uc, "lvVariable_ColumnClick", lv, new ColumnClickEventArgs(2));
+                List<string> names = Column(lv, 2);
+                Assert.Equal(names.OrderBy(n => n, StringComparer.OrdinalIgnoreCase), names);
+                Call(uc, "lvVariable_ColumnClick", lv, new ColumnClickEventArgs(2));
+                Assert.Equal(names.AsEnumerable().Reverse().Select(n => n.ToUpperInvariant()).Distinct(), Column(lv, 2).Select(n => n.ToUpperInvariant()).Distinct());
+
+                // The toolbar's BS and RT buttons filter the list: with both off nothing shows.
+                Get<ToolStripButton>(form, "tsbAttributeBs").PerformClick();
+                Get<ToolStripButton>(form, "tsbAttributeRt").PerformClick();
+                Assert.False(form.VariableBsChecked || form.VariableRtChecked);
+                Assert.Empty(lv.Items);
+            }
+        }
+
+        [Fact]
+        public void VariableCompareListsTheVariablesOnlyOneStoreHolds()
+        {
+            using (FirmwareForm form = Start())
+            {
+                Open(form, Firmware.VarsPath);
+                Open(form, Firmware.VarsMsPath);
+                List<string> rows = null;
+                WhenShown<VariableCompareForm>(f =>
+                {
+                    ComboBox left = Get<ComboBox>(f, "cbLeft");
+                    ComboBox right = Get<ComboBox>(f, "cbRight");
+                    left.SelectedIndex = left.Items.Cast<string>().ToList().FindIndex(s => s.StartsWith("OVMF_VARS.fd:"));
+                    right.SelectedIndex = right.Items.Cast<string>().ToList().FindIndex(s => s.StartsWith("OVMF_VARS.ms.fd:"));
+                    Get<Button>(f, "btnCompare").PerformClick();
+                    rows = Get<ListView>(f, "lvDifference").Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[2].Text).ToList();
+                    f.Close();
+                });
+                Get<ToolStripMenuItem>(form, "tsmiMainVariableCompare").PerformClick();
+                Assert.Contains("PK Only in right", rows);
+                Assert.Contains("db Only in right", rows);
+            }
+        }
+
+        [Fact]
+        public void DevicePathConvertsTextToBytesAndBack()
+        {
+            using (FirmwareForm form = Start())
+            {
+                Get<ToolStripMenuItem>(form, "tsmiMainDevicePath").PerformClick();
+                DevicePathForm dp = Application.OpenForms.OfType<DevicePathForm>().Single();
+                TextBox text = Get<TextBox>(dp, "txtText");
+                TextBox bytes = Get<TextBox>(dp, "txtBytes");
+                text.Text = "PciRoot(0x0)/Pci(0x1F,0x2)";
+                Get<Button>(dp, "btnToBytes").PerformClick();
+                Assert.Equal("02 01 0C 00 D0 41 03 0A 00 00 00 00 01 01 06 00 02 1F 7F FF 04 00", bytes.Text);
+                text.Text = "";
+                Get<Button>(dp, "btnToText").PerformClick();
+                Assert.Equal("PciRoot(0x0)/Pci(0x1F,0x2)", text.Text);
+
+                // A second Tools > Device Path brings the open one forward.
+                Get<ToolStripMenuItem>(form, "tsmiMainDevicePath").PerformClick();
+                Assert.Single(Application.OpenForms.OfType<DevicePathForm>());
+                dp.Close();
+            }
+        }
+    }
+}
