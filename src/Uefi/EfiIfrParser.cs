@@ -342,7 +342,7 @@ namespace Uefi
                         disableLevel++;
                     else if (opCode == (byte)OpCode.EFI_IFR_END_OP)
                     {
-                        oldOpCode = scopes.Pop();
+                        oldOpCode = scopes.Peek();
                         if (oldOpCode == (byte)OpCode.EFI_IFR_DISABLE_IF_OP)
                         {
                             if (disableLevel == 0)
@@ -522,7 +522,7 @@ namespace Uefi
                                 EFI_IFR_QUESTION_REF3_3 ifrRef3_3 = ConvertDataToStructure<EFI_IFR_QUESTION_REF3_3>(mVfrBinary, i);
                                 questionRef3 = new IfrQuestionRef3(ifrRef3_3);
                             }
-                            else if (opCodeLength == Marshal.SizeOf(typeof(EFI_IFR_QUESTION_REF3_3)))
+                            else if (opCodeLength == Marshal.SizeOf(typeof(EFI_IFR_QUESTION_REF3_2)))
                             {
                                 EFI_IFR_QUESTION_REF3_2 ifrRef3_2 = ConvertDataToStructure<EFI_IFR_QUESTION_REF3_2>(mVfrBinary, i);
                                 questionRef3 = new IfrQuestionRef3(ifrRef3_2);
@@ -723,7 +723,7 @@ namespace Uefi
                             if (curForm.FormTitle == 0)
                             {   // Use the first instead.
                                 ifrFormMapMethod = ConvertDataToStructure<EFI_IFR_FORM_MAP_METHOD>(mVfrBinary, i + Marshal.SizeOf(typeof(EFI_IFR_FORM_MAP)));
-                                form.FormTitle = ifrFormMapMethod.MethodTitle;
+                                curForm.FormTitle = ifrFormMapMethod.MethodTitle;
                             }
                             if (opCodeScope != 0)
                             {
@@ -822,26 +822,8 @@ namespace Uefi
 
                             if (ifrBitStorage)
                             {
-                                switch (oneOfEntry.Flags & EDKII_IFR_NUMERIC_SIZE_BIT)
-                                {
-                                    case 1:
-                                        curStatement = new FormBrowserOneOf(oneOfEntry);
-                                        break;
-
-                                    case 2:
-                                        EFI_IFR_ONE_OF_U16 oneof16 = ConvertDataToStructure<EFI_IFR_ONE_OF_U16>(mVfrBinary, i);
-                                        curStatement = new FormBrowserOneOf(oneof16);
-                                        break;
-
-                                    case 3:
-                                    case 4:
-                                        EFI_IFR_ONE_OF_U32 oneof32 = ConvertDataToStructure<EFI_IFR_ONE_OF_U32>(mVfrBinary, i);
-                                        curStatement = new FormBrowserOneOf(oneof32);
-                                        break;
-                                    default:
-                                        curStatement = null;
-                                        break;
-                                }
+                                // Bit-field questions always carry UINT32 minimum, maximum and step.
+                                curStatement = new FormBrowserOneOf(ConvertDataToStructure<EFI_IFR_ONE_OF_U32>(mVfrBinary, i));
                                 ((FormBrowserQuestion)curStatement).QuestionReferToBitField = true;
                                 ((FormBrowserQuestion)curStatement).BitStorageWidth = (ushort)(oneOfEntry.Flags & 0x3F);
                                 ((FormBrowserQuestion)curStatement).BitVarOffset = ((FormBrowserQuestion)curStatement).VarOffset;
@@ -888,27 +870,8 @@ namespace Uefi
                             EFI_IFR_NUMERIC_U8 numericEntry = ConvertDataToStructure<EFI_IFR_NUMERIC_U8>(mVfrBinary, i);
                             if (ifrBitStorage)
                             {
-                                switch (numericEntry.Flags & EDKII_IFR_NUMERIC_SIZE_BIT)
-                                {
-                                    case 1:
-                                        curStatement = new FormBrowserNumeric(numericEntry);
-                                        break;
-
-                                    case 2:
-                                        EFI_IFR_NUMERIC_U16 num16 = ConvertDataToStructure<EFI_IFR_NUMERIC_U16>(mVfrBinary, i);
-                                        curStatement = new FormBrowserNumeric(num16);
-                                        break;
-
-                                    case 3:
-                                    case 4:
-                                        EFI_IFR_NUMERIC_U32 num32 = ConvertDataToStructure<EFI_IFR_NUMERIC_U32>(mVfrBinary, i);
-                                        curStatement = new FormBrowserNumeric(num32);
-                                        break;
-
-                                    default:
-                                        curStatement = null;
-                                        break;
-                                }
+                                // Bit-field questions always carry UINT32 minimum, maximum and step.
+                                curStatement = new FormBrowserNumeric(ConvertDataToStructure<EFI_IFR_NUMERIC_U32>(mVfrBinary, i));
                                 ((FormBrowserQuestion)curStatement).QuestionReferToBitField = true;
                                 ((FormBrowserQuestion)curStatement).BitStorageWidth = (ushort)(numericEntry.Flags & 0x3F);
                                 ((FormBrowserQuestion)curStatement).BitVarOffset = ((FormBrowserQuestion)curStatement).VarOffset;
@@ -1032,6 +995,7 @@ namespace Uefi
                             {
                                 // Manufacturing, Default
                                 EFI_IFR_DEFAULT ifrDefault = new EFI_IFR_DEFAULT();
+                                ifrDefault.Type = (byte)HiiValue.IfrType.EFI_IFR_TYPE_BUFFER;
                                 if ((ifrOptionEntry.Flags & 0x10) != 0)
                                 {
                                     // Default
@@ -1049,7 +1013,9 @@ namespace Uefi
                                 Array.Copy(mVfrBinary, i + Marshal.SizeOf(ifrOptionEntry), opCodeBuffer, 0, opCodeBufferLength);
                                 curDefault.Value.Buffer = opCodeBuffer;
                                 parentStatement.DefaultList.Add(curDefault);
-                                mIfrList.Add(curDefault);
+                                curOption = new QuestionOption(ifrOptionEntry);
+                                curOption.Value.Value = opCodeBuffer;
+                                mIfrList.Add(curOption);
                             }
                             else
                             {
@@ -1551,6 +1517,7 @@ namespace Uefi
                         switch (questionValue.Type)
                         {
                             case HiiValue.IfrType.EFI_IFR_TYPE_NUM_SIZE_8:
+                            case HiiValue.IfrType.EFI_IFR_TYPE_BOOLEAN:
                                 storageSize = 1;
                                 break;
                             case HiiValue.IfrType.EFI_IFR_TYPE_NUM_SIZE_16:
@@ -1581,6 +1548,7 @@ namespace Uefi
                             switch (questionValue.Type)
                             {
                                 case HiiValue.IfrType.EFI_IFR_TYPE_NUM_SIZE_8:
+                                case HiiValue.IfrType.EFI_IFR_TYPE_BOOLEAN:
                                     containerStorage.Buffer[question.VarOffset] = questionValue.U8;
                                     break;
                                 case HiiValue.IfrType.EFI_IFR_TYPE_NUM_SIZE_16:
@@ -2447,7 +2415,7 @@ namespace Uefi
         private string GetUniString(int stringId, string lang)
         {
             if (Hii != null)
-                return Hii.GetString(stringId, UefiBiosEditor.FirmwareForm.Instance.CurrentLanguage);
+                return Hii.GetString(stringId, lang);
             else
                 return String.Empty;
         }
@@ -2729,6 +2697,7 @@ namespace Uefi
                         switch (curOpCode.OpCode)
                         {
                             case OpCode.EFI_IFR_NOT_OP:
+                            case OpCode.EFI_IFR_BITWISE_NOT_OP:
                                 resultString2 = expressionStack.Pop();
                                 expressionStack.Push(opCodeName + " " + resultString2);
                                 if (noInsideExpression && (i != formExpression.OpCodeListHead.Count - 1) && (expressionStack.Count == 1))
@@ -2748,7 +2717,6 @@ namespace Uefi
                             case OpCode.EFI_IFR_LESS_EQUAL_OP:
                             case OpCode.EFI_IFR_BITWISE_AND_OP:
                             case OpCode.EFI_IFR_BITWISE_OR_OP:
-                            case OpCode.EFI_IFR_BITWISE_NOT_OP:
                             case OpCode.EFI_IFR_SHIFT_LEFT_OP:
                             case OpCode.EFI_IFR_SHIFT_RIGHT_OP:
                             case OpCode.EFI_IFR_ADD_OP:

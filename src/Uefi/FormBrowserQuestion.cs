@@ -42,9 +42,9 @@ namespace Uefi
         public ulong ToNumber()
         {
             ulong x = 0;
-            for (int i = 0; i < Value.Length; i++)
+            for (int i = 0; i < Value.Length && i < 8; i++)
             {
-                x += (ulong)(Value[i] << (8 * i));
+                x += (ulong)Value[i] << (8 * i);
             }
 
             return x;

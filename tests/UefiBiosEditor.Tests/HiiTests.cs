@@ -1,0 +1,311 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Uefi;
+using Xunit;
+
+namespace UefiBiosEditor.Tests
+{
+    /// <summary>
+    /// Forms and strings as the VFR page, "IFR From Text" and "IFR From Binary" read them.
+    /// </summary>
+    public class HiiTests
+    {
+        #region IFR builders
+        static readonly Guid FormSetGuid = new Guid("11223344-5566-7788-99aa-bbccddeeff00");
+        static readonly Guid StoreGuid = new Guid("a1b2c3d4-0000-1111-2222-333344445555");
+        static readonly byte[] End = { 0x29, 0x02 };
+
+        /// <summary>
+        /// An opcode: its byte, the length with the scope bit, then the fields in order.
+        /// </summary>
+        static byte[] Op(byte opCode, bool scope, params object[] fields)
+        {
+            var body = new MemoryStream();
+            foreach (object f in fields)
+            {
+                byte[] b = f is byte ? new[] { (byte)f }
+                    : f is ushort ? BitConverter.GetBytes((ushort)f)
+                    : f is uint ? BitConverter.GetBytes((uint)f)
+                    : f is Guid ? ((Guid)f).ToByteArray()
+                    : f is string ? Encoding.ASCII.GetBytes((string)f + "\0")
+                    : (byte[])f;
+                body.Write(b, 0, b.Length);
+            }
+            return new[] { opCode, (byte)((body.Length + 2) | (scope ? 0x80 : 0)) }.Concat(body.ToArray()).ToArray();
+        }
+
+        /// <summary>
+        /// Prompt, help, question id, varstore id, var offset and question flags.
+        /// </summary>
+        static object[] Question(ushort id, ushort varStoreId, ushort varOffset)
+        {
+            return new object[] { (ushort)2, (ushort)3, id, varStoreId, varOffset, (byte)0 };
+        }
+
+        static byte[] FormSet(ushort title) { return Op(0x0E, true, FormSetGuid, title, (ushort)0, (byte)0); }
+        static byte[] Form(ushort id, ushort title) { return Op(0x01, true, id, title); }
+        static byte[] VarStore(ushort id, ushort size, string name) { return Op(0x24, false, StoreGuid, id, size, name); }
+
+        static byte[] Package(byte type, params byte[][] parts)
+        {
+            byte[] body = parts.SelectMany(p => p).ToArray();
+            return BitConverter.GetBytes((uint)(body.Length + 4) | ((uint)type << 24)).Concat(body).ToArray();
+        }
+
+        static byte[] FormPackage(params byte[][] ops) { return Package(0x02, ops); }
+
+        /// <summary>
+        /// A strings package: ids count from 1 in the order given.
+        /// </summary>
+        static byte[] StringPackage(string lang, params string[] strings)
+        {
+            uint hdrSize = (uint)(46 + lang.Length + 1);
+            var parts = new List<byte[]> { BitConverter.GetBytes(hdrSize), BitConverter.GetBytes(hdrSize), new byte[34], Encoding.ASCII.GetBytes(lang + "\0") };
+            foreach (string s in strings)
+            {
+                parts.Add(new byte[] { 0x14 }.Concat(Encoding.Unicode.GetBytes(s + "\0")).ToArray());
+            }
+            parts.Add(new byte[] { 0x00 });
+            return Package(0x04, parts.ToArray());
+        }
+
+        /// <summary>
+        /// Formset titled by string 1 with a buffer store and one form holding a checkbox.
+        /// </summary>
+        static byte[] SampleForms()
+        {
+            return FormPackage(FormSet(1), VarStore(1, 4, "Setup"), Form(1, 2),
+                Op(0x06, false, Question(0x10, 1, 0).Concat(new object[] { (byte)0x01 }).ToArray()), End, End);
+        }
+
+        static EfiIfrParser ParseOne(byte[] package)
+        {
+            EfiHii hii = new EfiHii(package, new List<BrowserStorage>());
+            Assert.Single(hii.IfrList);
+            return hii.IfrList[0];
+        }
+        #endregion
+
+        #region Firmware walk
+        /// <summary>
+        /// Form files of a volume and of the volumes nested in it, as the VFR page collects them.
+        /// </summary>
+        static void FindVfrFiles(List<EfiFirmwareFile> list, EfiFirmwareVolume volume)
+        {
+            foreach (EfiFirmwareFile file in volume.FirmwareFiles)
+            {
+                if (file.IsVfrFile)
+                {
+                    list.Add(file);
+                }
+                foreach (EfiSection section in file.Sections)
+                {
+                    var guided = section as EfiSectionGuidDefined;
+                    foreach (EfiSection sub in guided != null ? guided.Sections : new List<EfiSection> { section })
+                    {
+                        var image = sub as EfiSectionFirmwareVolumeImage;
+                        if (image != null)
+                        {
+                            image.FirmwareVolumes.ForEach(v => FindVfrFiles(list, v));
+                        }
+                    }
+                }
+            }
+        }
+
+        static string UiName(EfiFirmwareFile file)
+        {
+            return file.Sections.OfType<EfiSectionUserInterface>().Select(s => s.FileName).FirstOrDefault();
+        }
+        #endregion
+
+        [Fact]
+        public void OvmfDriversGiveFormsAndStrings()
+        {
+            byte[] image = Firmware.Read(Firmware.OvmfPath);
+            var roots = new List<EfiFirmwareVolume>();
+            for (int off = 0; off + 0x30 <= image.Length; off += 0x1000)
+            {
+                if (BitConverter.ToUInt32(image, off + 0x28) == 0x4856465f)
+                {
+                    roots.Add(new EfiFirmwareVolume(CommonMethod.ConvertDataToStructure<EFI_FIRMWARE_VOLUME_HEADER>(image, off), image, off));
+                }
+            }
+            var files = new List<EfiFirmwareFile>();
+            FindVfrFiles(files, roots[1]);
+
+            var storageList = new List<BrowserStorage>();
+            var hiiByName = new Dictionary<string, EfiHii>();
+            foreach (EfiFirmwareFile file in files)
+            {
+                EfiSectionRaw raw = file.Sections.OfType<EfiSectionRaw>().First();
+                if (raw.VfrOffsetList.Count > 0 && raw.UniOffsetList.Count > 0)
+                {
+                    hiiByName[UiName(file)] = new EfiHii(file, storageList);
+                }
+            }
+
+            Assert.True(hiiByName.Count >= 5, string.Join(",", hiiByName.Keys));
+            foreach (var entry in hiiByName)
+            {
+                Assert.True(entry.Value.IfrList.Count > 0 && entry.Value.UniList.Count > 0, entry.Key);
+                foreach (EfiIfrParser ifr in entry.Value.IfrList)
+                {
+                    Assert.NotEqual("", entry.Value.GetString(ifr.FormSet.FormSetTitle, "en-US"));
+                    Assert.All(ifr.FormSet.FormList, f => Assert.NotEmpty(f.StatementList));
+                }
+            }
+
+            EfiHii platform = hiiByName["PlatformDxe"];
+            FormBrowserFormSet formSet = platform.IfrList[0].FormSet;
+            Assert.Equal("OVMF Platform Configuration", platform.GetString(formSet.FormSetTitle, "en-US"));
+            FormBrowserForm form = Assert.Single(formSet.FormList);
+            Assert.Equal("OVMF Settings", platform.GetString(form.FormTitle, "en-US", 0));
+            Assert.Equal(new[] { "Preferred Resolution at Next Boot", "", "Commit Changes and Exit", "Discard Changes and Exit" },
+                form.StatementList.Select(s => platform.GetString(s.Prompt, "en-US")));
+            BrowserStorage mainFormState = Assert.Single(formSet.StorageList).BrowserStorage;
+            Assert.Equal("MainFormState", mainFormState.Name);
+            Assert.Contains(mainFormState, storageList);
+
+            // The PE32 of the same driver, searched as a whole, gives the same forms.
+            EfiSection pe32 = files.First(f => UiName(f) == "PlatformDxe").Sections.First(s => s.Type == EfiSection.SectionType.EFI_SECTION_PE32);
+            EfiHii scanned = new EfiHii(pe32.ToBytes(), new List<BrowserStorage>());
+            Assert.Equal(platform.IfrList[0].ToBytes(), Assert.Single(scanned.IfrList).ToBytes());
+            Assert.Equal("OVMF Settings", scanned.GetString(form.FormTitle, "en-US"));
+        }
+
+        [Fact]
+        public void IfrFromTextParsesWithoutStrings()
+        {
+            // As a VFR compiler writes the array: a 4-byte array length, then the package.
+            byte[] package = SampleForms();
+            byte[] array = BitConverter.GetBytes(package.Length + 4).Concat(package).ToArray();
+            string text = string.Join(", ", array.Select(b => "0x" + b.ToString("X2")));
+
+            var storageList = new List<BrowserStorage>();
+            EfiHii hii = new EfiHii(CommonMethod.StringToByteArray(text), null, storageList);
+
+            FormBrowserFormSet formSet = Assert.Single(hii.IfrList).FormSet;
+            Assert.Equal(FormSetGuid, formSet.Guid);
+            Assert.Equal(EfiIfrParser.OpCode.EFI_IFR_CHECKBOX_OP, Assert.Single(Assert.Single(formSet.FormList).StatementList).OpCode);
+            Assert.Equal("Setup", Assert.Single(storageList).Name);
+            Assert.Empty(hii.UniList);
+            Assert.Equal("", hii.GetString(formSet.FormSetTitle, "en-US"));
+        }
+
+        [Fact]
+        public void IfrFromBinaryFindsPackagesAmongOtherBytes()
+        {
+            byte[] strings = StringPackage("en-US", "Sample", "Main").Concat(StringPackage("fr-FR", "Exemple", "Principal")).ToArray();
+            byte[] forms = SampleForms();
+            byte[] junk = Enumerable.Range(0, 301).Select(i => (byte)(i * 7)).ToArray();
+            byte[] file = junk.Concat(strings).Concat(junk).Concat(forms).Concat(junk).ToArray();
+
+            EfiHii alone = new EfiHii(strings.Concat(forms).ToArray(), new List<BrowserStorage>());
+            EfiHii found = new EfiHii(file, new List<BrowserStorage>());
+
+            Assert.Equal(alone.IfrList.Single().ToBytes(), found.IfrList.Single().ToBytes());
+            Assert.Equal(alone.IfrList[0].IfrList.Select(i => i.OpCode), found.IfrList[0].IfrList.Select(i => i.OpCode));
+            Assert.Equal(new[] { "en-US", "fr-FR" }, found.UniList.Single().UniPackageList.Select(p => p.Language));
+            ushort title = found.IfrList[0].FormSet.FormSetTitle;
+            Assert.Equal("Sample", found.GetString(title, "en-US"));
+            Assert.Equal("Exemple", found.GetString(title, "fr-FR", 0));
+            // No language given: the first package.
+            Assert.Equal("Sample", found.GetString(title, ""));
+        }
+
+        [Fact]
+        public void DamagedFormPackageGivesNoParser()
+        {
+            byte[] forms = SampleForms();
+            byte[] cutShort = forms.Take(forms.Length - 8).ToArray();
+            // A default with no question to belong to, inside an otherwise sound package.
+            byte[] damaged = FormPackage(FormSet(1), Form(1, 2), Op(0x5B, false, (ushort)0, (byte)0, (byte)1), End, End);
+
+            Assert.Empty(new EfiHii(cutShort, new List<BrowserStorage>()).IfrList);
+            Assert.Empty(new EfiHii(damaged, new List<BrowserStorage>()).IfrList);
+        }
+
+        [Fact]
+        public void FormsUnderFormsetDisableIfAndFormMapTitle()
+        {
+            Guid otherMethod = new Guid("00000000-1111-2222-3333-444455556666");
+            EfiIfrParser ifr = ParseOne(FormPackage(FormSet(1),
+                Op(0x1E, true), Op(0x46, false), Form(2, 7), End, End,
+                Op(0x5D, true, (ushort)3, (ushort)9, otherMethod), End,
+                End));
+
+            Assert.Equal(new ushort[] { 2, 3 }, ifr.FormSet.FormList.Select(f => f.FormId));
+            // A map with no standard-form method takes its first method's title.
+            Assert.Equal(9, ifr.FormSet.FormList[1].FormTitle);
+            Assert.Equal(EfiIfrParser.OpCode.EFI_IFR_END_OP, ifr.IfrList.Last().OpCode);
+        }
+
+        [Fact]
+        public void ExpressionsPrintAsWritten()
+        {
+            // A multi-opcode expression sets the scope bit on its first opcode and ends with END.
+            EfiIfrParser ifr = ParseOne(FormPackage(FormSet(1), Form(1, 2),
+                Op(0x0A, true), Op(0x42, true, (byte)5), Op(0x37, false), Op(0x52, false), Op(0x2F, false), End, End,
+                Op(0x0A, true), Op(0x51, false, (ushort)0x1234), End,
+                End, End));
+
+            List<FormExpression> expressions = ifr.FormSet.FormList[0].ExpressionList;
+            Assert.Equal("(~ 5) == 0", EfiIfrParser.ExpressionToString(expressions[0]));
+            Assert.Contains("devicepath = STRING_TOKEN(STR_0x1234)", EfiIfrParser.ExpressionToString(expressions[1]));
+        }
+
+        [Fact]
+        public void DefaultsOfCheckboxAndOrderedList()
+        {
+            var storageList = new List<BrowserStorage>();
+            EfiHii hii = new EfiHii(FormPackage(FormSet(1), VarStore(1, 8, "Setup"), Form(1, 2),
+                Op(0x06, false, Question(0x10, 1, 1).Concat(new object[] { (byte)0x01 }).ToArray()),
+                Op(0x23, true, Question(0x11, 1, 4).Concat(new object[] { (byte)3, (byte)0 }).ToArray()),
+                Op(0x09, false, (ushort)4, (byte)0, (byte)0, (byte)1),
+                Op(0x09, false, (ushort)5, (byte)0, (byte)0, (byte)2),
+                Op(0x09, false, (ushort)6, (byte)0, (byte)0, (byte)3),
+                Op(0x09, false, (ushort)0, (byte)0x10, (byte)0x0B, new byte[] { 3, 1, 2 }),
+                End, End, End), storageList);
+
+            EfiIfrParser ifr = Assert.Single(hii.IfrList);
+            Assert.Equal(1, storageList[0].Buffer[1]);
+
+            var orderedList = (FormBrowserOrderedList)ifr.FormSet.FormList[0].StatementList[1];
+            Assert.Equal(HiiValue.IfrType.EFI_IFR_TYPE_BUFFER, orderedList.HiiValue.Type);
+            Assert.Equal(new byte[] { 3, 1, 2 }, orderedList.HiiValue.Buffer);
+            // The default option stays an option in the opcode list.
+            Assert.Equal(0x10, ifr.IfrList.OfType<QuestionOption>().Last().Flags);
+            Assert.DoesNotContain(ifr.IfrList, i => i.OpCode == 0);
+        }
+
+        [Fact]
+        public void BitFieldQuestionsReadUInt32Bounds()
+        {
+            Guid bitVarstore = FormBrowserGuid.EdkiiIfrBitVarstoreGuid;
+            object[] bounds = { 3u, 17u, 2u };
+            EfiIfrParser ifr = ParseOne(FormPackage(FormSet(1), Form(1, 2),
+                Op(0x5F, true, bitVarstore), Op(0x07, false, Question(0x10, 0, 3).Concat(new object[] { (byte)0x45 }).Concat(bounds).ToArray()), End,
+                Op(0x5F, true, bitVarstore), Op(0x05, false, Question(0x11, 0, 9).Concat(new object[] { (byte)0x42 }).Concat(bounds).ToArray()), End,
+                End, End));
+
+            var numeric = ifr.FormSet.FormList[0].StatementList.OfType<FormBrowserNumeric>().Single();
+            var oneOf = ifr.FormSet.FormList[0].StatementList.OfType<FormBrowserOneOf>().Single();
+            Assert.Equal(new ulong[] { 3, 17, 2 }, new[] { numeric.Minimum, numeric.Maximum, numeric.Step });
+            Assert.Equal(new ulong[] { 3, 17, 2 }, new[] { oneOf.Minimum, oneOf.Maximum, oneOf.Step });
+            Assert.Equal(5, numeric.BitStorageWidth);
+            Assert.Equal(1, oneOf.VarOffset);
+        }
+
+        [Fact]
+        public void HiiValueToNumberReadsEightBytes()
+        {
+            HiiValue value = new HiiValue();
+            value.U64 = 0x8877665544332211;
+            Assert.Equal(0x8877665544332211, value.ToNumber());
+        }
+    }
+}
