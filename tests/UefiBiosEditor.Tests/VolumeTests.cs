@@ -13,16 +13,7 @@ namespace UefiBiosEditor.Tests
     {
         static List<EfiFirmwareVolume> RootVolumes(byte[] image)
         {
-            List<EfiFirmwareVolume> volumes = new List<EfiFirmwareVolume>();
-            for (int offset = 0; offset + 0x1000 <= image.Length; offset += 0x1000)
-            {
-                EFI_FIRMWARE_VOLUME_HEADER fvh = CommonMethod.ConvertDataToStructure<EFI_FIRMWARE_VOLUME_HEADER>(image, offset);
-                if (fvh.Signature == 0x4856465F)
-                {
-                    volumes.Add(new EfiFirmwareVolume(fvh, image, offset));
-                }
-            }
-            return volumes;
+            return new EfiFirmwareImage(image).FirmwareVolumes;
         }
 
         static IEnumerable<EfiSection> AllSections(IEnumerable<EfiSection> sections)
