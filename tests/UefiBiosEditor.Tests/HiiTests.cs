@@ -125,17 +125,9 @@ namespace UefiBiosEditor.Tests
         [Fact]
         public void OvmfDriversGiveFormsAndStrings()
         {
-            byte[] image = Firmware.Read(Firmware.OvmfPath);
-            var roots = new List<EfiFirmwareVolume>();
-            for (int off = 0; off + 0x30 <= image.Length; off += 0x1000)
-            {
-                if (BitConverter.ToUInt32(image, off + 0x28) == 0x4856465f)
-                {
-                    roots.Add(new EfiFirmwareVolume(CommonMethod.ConvertDataToStructure<EFI_FIRMWARE_VOLUME_HEADER>(image, off), image, off));
-                }
-            }
+            EfiFirmwareImage image = new EfiFirmwareImage(Firmware.Read(Firmware.OvmfPath));
             var files = new List<EfiFirmwareFile>();
-            FindVfrFiles(files, roots[1]);
+            image.FirmwareVolumes.ForEach(v => FindVfrFiles(files, v));
 
             var storageList = new List<BrowserStorage>();
             var hiiByName = new Dictionary<string, EfiHii>();
