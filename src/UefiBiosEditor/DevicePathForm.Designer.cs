@@ -98,7 +98,7 @@ namespace UefiBiosEditor
             this.Controls.Add(this.label1);
             this.MinimizeBox = false;
             this.Name = "DevicePathForm";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Device Path";
             this.ResumeLayout(false);
             this.PerformLayout();

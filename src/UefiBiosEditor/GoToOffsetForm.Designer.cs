@@ -72,7 +72,7 @@ namespace UefiBiosEditor
             this.MaximizeBox = false;
             this.MinimizeBox = false;
             this.Name = "GoToOffsetForm";
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Go To Offset";
             this.ResumeLayout(false);
             this.PerformLayout();

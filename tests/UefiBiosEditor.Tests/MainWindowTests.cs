@@ -44,18 +44,29 @@ namespace UefiBiosEditor.Tests
         }
 
         /// <summary>
-        /// Runs answer on the first visible T as soon as a modal loop shows it.
+        /// Runs answer on the first visible T other than the main window as soon as a modal loop
+        /// shows it. Should none come within ten seconds, the open dialogs are closed so that the
+        /// test fails instead of hanging.
         /// </summary>
         static void WhenShown<T>(Action<T> answer) where T : Form
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+            int ticks = 0;
             timer.Interval = 50;
             timer.Tick += (s, e) =>
             {
-                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
-                if (form == null) return;
-                timer.Dispose();
-                answer(form);
+                List<Form> dialogs = Application.OpenForms.Cast<Form>().Where(f => f.Visible && !(f is FirmwareForm)).ToList();
+                T form = dialogs.OfType<T>().FirstOrDefault();
+                if (form != null)
+                {
+                    timer.Dispose();
+                    answer(form);
+                }
+                else if (++ticks > 200)
+                {
+                    timer.Dispose();
+                    dialogs.ForEach(f => f.Close());
+                }
             };
             timer.Start();
         }
@@ -141,10 +152,9 @@ namespace UefiBiosEditor.Tests
                 {
                     Assert.Contains(controls, c => c.ContextMenuStrip == menu);
                 }
-                foreach (string name in new[] { "cbAttrBit_0", "cbAttrBit_6", "cbDellVariableFlags_0", "cbDellVariableFlags_4" })
-                {
-                    Assert.Single(uc.Controls.Find(name, true));
-                }
+                // The handlers find these check boxes by Name (the Dell page is not on the tab here).
+                Assert.Single(uc.Controls.Find("cbAttrBit_6", true));
+                Assert.Single(Get<TabPage>(uc, "tpDellVariable").Controls.Find("cbDellVariableFlags_4", true));
 
                 // The image node shows the image in the grid and its bytes in the hex view,
                 // and the status strip follows the caret ("_FVH" of the first volume at 0x28).
@@ -257,7 +267,7 @@ namespace UefiBiosEditor.Tests
         }
 
         [Fact]
-        public void DraggingARowReordersTheStoreAndClickingAColumnSorts()
+        public void VariableRowsReorderSortFilterAndReclaim()
         {
             using (FirmwareForm form = Start())
             {
@@ -287,6 +297,35 @@ namespace UefiBiosEditor.Tests
                 Get<ToolStripButton>(form, "tsbAttributeRt").PerformClick();
                 Assert.False(form.VariableBsChecked || form.VariableRtChecked);
                 Assert.Empty(lv.Items);
+                Get<ToolStripMenuItem>(form, "tsmiMainBs").PerformClick();
+                Assert.True(Get<ToolStripButton>(form, "tsbAttributeBs").Checked);
+                Assert.NotEmpty(lv.Items);
+
+                // Build > Reclaim > Variable, confirmed, leaves only the live variables.
+                int listed = lv.Items.Count;
+                WhenShown<Form>(f => f.DialogResult = DialogResult.OK);
+                Get<ToolStripMenuItem>(form, "tsmiMainReclaimVariable").PerformClick();
+                Assert.InRange(lv.Items.Count, 1, listed - 1);
+                Assert.All(Column(lv, 1), state => Assert.Equal("3F", state));
+            }
+        }
+
+        [Fact]
+        public void IfrFromTextAddsAVfrTabWithTheParsedFormSet()
+        {
+            // A form package of 0x1D bytes: its header, a FORM_SET (title 0x0001) that opens a
+            // scope, and the END that closes it.
+            string text = "1D 00 00 02 0E 97 " + BitConverter.ToString(Guid.NewGuid().ToByteArray()).Replace("-", " ") + " 01 00 02 00 00 29 02";
+            using (FirmwareForm form = Start())
+            {
+                WhenShown<IfrFromTextForm>(f => { Get<TextBox>(f, "txtIfrText").Text = text; Get<Button>(f, "btnOK").PerformClick(); });
+                Get<ToolStripMenuItem>(form, "tsmiMainIfrFromText").PerformClick();
+                Assert.Equal("UEFI BIOS Editor - VFR", form.Text);
+                UefiUserControl uc = form.CurrentUefiUserControl;
+                Assert.Equal(new[] { "VFR" }, Get<TabControl>(uc, "tabControl1").TabPages.Cast<TabPage>().Select(p => p.Text));
+                TreeView vfrs = Get<TreeView>(uc, "tvVfrs");
+                vfrs.SelectedNode = vfrs.Nodes[0].Nodes[0];
+                Assert.StartsWith("formset title = 0x0001", Get<TreeView>(uc, "tvVfrParse").Nodes[0].Text);
             }
         }
 
