@@ -330,6 +330,34 @@ namespace UefiBiosEditor.Tests
         }
 
         [Fact]
+        public void BootOptionAppendsToABootOrderAddedOnTheVariablePage()
+        {
+            using (FirmwareForm form = Start())
+            {
+                UefiUserControl uc = Open(form, Firmware.VarsMsPath);
+                ShowPage(uc, "tpVariable");
+                ListView lv = Get<ListView>(uc, "lvVariable");
+                Get<ToolStripMenuItem>(uc, "tsmiLvVariableAdd").PerformClick();
+                Select(lv, lv.Items[lv.Items.Count - 1]);
+                Get<TextBox>(uc, "txtVariableName").Text = "BootOrder";
+                Get<TextBox>(uc, "txtVariableGuid").Text = EfiVariable.EfiGlobalVariableGuidString;
+                for (int bit = 0; bit < 3; bit++) Get<CheckBox>(uc, "cbAttrBit_" + bit).Checked = true;
+                Get<Button>(uc, "btnVariableUpdate").PerformClick();
+
+                ushort option = 0xFFFF;
+                WhenShown<BootOptionForm>(f =>
+                {
+                    option = Convert.ToUInt16(Get<ComboBox>(f, "cbBootOption").Text.Substring(4, 4), 16);
+                    Get<Button>(f, "btnAddBootOption").PerformClick();
+                    Get<Button>(f, "btnSaveBootOrder").PerformClick();
+                    f.Close();
+                });
+                Get<ToolStripMenuItem>(form, "tsmiMainBootOption").PerformClick();
+                Assert.Equal(BitConverter.GetBytes(option), uc.CurrentNvStorage.GetVariable("BootOrder", EfiVariable.EfiGlobalVariableGuid).Data);
+            }
+        }
+
+        [Fact]
         public void VariableCompareListsTheVariablesOnlyOneStoreHolds()
         {
             using (FirmwareForm form = Start())
