@@ -15,8 +15,8 @@ namespace UefiBiosEditor.Tests
 {
     /// <summary>
     /// The main window and the image tab as a user drives them: the real FirmwareForm opens the
-    /// OVMF images on its background worker, and menu items, buttons and handlers run as they do
-    /// on a click. Modal dialogs are answered by a timer that ticks inside their loop.
+    /// OVMF images dropped on it, and menu items, buttons and handlers run as on a click. Modal
+    /// dialogs are answered by a timer that ticks inside their loop.
     /// </summary>
     public class MainWindowTests
     {
@@ -44,9 +44,8 @@ namespace UefiBiosEditor.Tests
         }
 
         /// <summary>
-        /// Runs answer on the first visible T other than the main window as soon as a modal loop
-        /// shows it. Should none come within ten seconds, the open dialogs are closed so that the
-        /// test fails instead of hanging.
+        /// Runs answer on the first visible T other than the main window once a modal loop shows
+        /// it. After ten seconds without one, the dialogs are closed: the test fails, not hangs.
         /// </summary>
         static void WhenShown<T>(Action<T> answer) where T : Form
         {
@@ -80,13 +79,14 @@ namespace UefiBiosEditor.Tests
         }
 
         /// <summary>
-        /// Opens the file as File > Open does, and waits for its tab.
+        /// Drops the file on the window, and waits for its tab.
         /// </summary>
         static UefiUserControl Open(FirmwareForm form, string path)
         {
             TabControl tabs = Get<TabControl>(form, "tabControl1");
             int count = tabs.TabCount;
-            Call(form, "OpenFirmwareImageFromPath", path);
+            DataObject data = new DataObject(DataFormats.FileDrop, new[] { path });
+            Call(form, "FirmwareForm_DragDrop", form, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
             Pump(() => tabs.TabCount > count);
             return form.CurrentUefiUserControl;
         }
@@ -101,6 +101,11 @@ namespace UefiBiosEditor.Tests
             lv.FocusedItem = item;
             item.Selected = true;
             Application.DoEvents();
+        }
+
+        static IEnumerable<string> Pages(UefiUserControl uc)
+        {
+            return Get<TabControl>(uc, "tabControl1").TabPages.Cast<TabPage>().Select(p => p.Text);
         }
 
         static List<string> Column(ListView lv, int column)
@@ -121,10 +126,8 @@ namespace UefiBiosEditor.Tests
 
                 UefiUserControl uc = Open(form, Firmware.OvmfPath);
                 Assert.Equal("UEFI BIOS Editor - OVMF.fd", form.Text);
-                TabControl pages = Get<TabControl>(uc, "tabControl1");
-                Assert.Equal(new[] { "Firmware", "Variable", "VFR", "PCD" }, pages.TabPages.Cast<TabPage>().Select(p => p.Text));
-                ListBox log = Get<ListBox>(form, "lbFwLog");
-                Assert.Contains(log.Items.Cast<string>(), l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^Found [1-9]\d* FVs in root\.$"));
+                Assert.Equal(new[] { "Firmware", "Variable", "VFR", "PCD" }, Pages(uc));
+                Assert.Contains(Get<ListBox>(form, "lbFwLog").Items.Cast<string>(), l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^Found [1-9]\d* FVs in root\.$"));
 
                 // Every declared control hangs under the tab, or under a page that OVMF has no data for.
                 string[] absentPages = { "tpDellVariable", "tpFit", "tpMicrocode" };
@@ -148,10 +151,7 @@ namespace UefiBiosEditor.Tests
                         Assert.True(((ColumnHeader)value).ListView != null, field.Name + " is in no list");
                     }
                 }
-                foreach (ContextMenuStrip menu in typeof(UefiUserControl).GetFields(Members).Select(f => f.GetValue(uc)).OfType<ContextMenuStrip>())
-                {
-                    Assert.Contains(controls, c => c.ContextMenuStrip == menu);
-                }
+                Assert.All(controls.OfType<ContextMenuStrip>(), menu => Assert.Contains(controls, c => c.ContextMenuStrip == menu));
                 // The handlers find these check boxes by Name (the Dell page is not on the tab here).
                 Assert.Single(uc.Controls.Find("cbAttrBit_6", true));
                 Assert.Single(Get<TabPage>(uc, "tpDellVariable").Controls.Find("cbDellVariableFlags_4", true));
@@ -193,7 +193,7 @@ namespace UefiBiosEditor.Tests
                 Get<TextBox>(find, "txtKeyword").Text = "_fvh";
                 Get<Button>(find, "btnFindNext").PerformClick();
                 Assert.Equal(hits[0], hexBox.SelectionStart);
-                form.FindInHex();
+                Assert.True((bool)Call(form, "ProcessCmdKey", new Message(), Keys.F3));
                 Assert.Equal(hits[1], hexBox.SelectionStart);
 
                 // Match case finds nothing and leaves the caret; hex wraps to the first hit.
@@ -287,10 +287,9 @@ namespace UefiBiosEditor.Tests
                 Assert.Same(moved, lv.SelectedItems[0].Tag);
 
                 Call(uc, "lvVariable_ColumnClick", lv, new ColumnClickEventArgs(2));
-                List<string> names = Column(lv, 2);
-                Assert.Equal(names.OrderBy(n => n, StringComparer.OrdinalIgnoreCase), names);
+                Assert.Equal(Column(lv, 2).OrderBy(n => n, StringComparer.OrdinalIgnoreCase), Column(lv, 2));
                 Call(uc, "lvVariable_ColumnClick", lv, new ColumnClickEventArgs(2));
-                Assert.Equal(names.AsEnumerable().Reverse().Select(n => n.ToUpperInvariant()).Distinct(), Column(lv, 2).Select(n => n.ToUpperInvariant()).Distinct());
+                Assert.Equal(Column(lv, 2).OrderByDescending(n => n, StringComparer.OrdinalIgnoreCase), Column(lv, 2));
 
                 // The toolbar's BS and RT buttons filter the list: with both off nothing shows.
                 Get<ToolStripButton>(form, "tsbAttributeBs").PerformClick();
@@ -322,7 +321,7 @@ namespace UefiBiosEditor.Tests
                 Get<ToolStripMenuItem>(form, "tsmiMainIfrFromText").PerformClick();
                 Assert.Equal("UEFI BIOS Editor - VFR", form.Text);
                 UefiUserControl uc = form.CurrentUefiUserControl;
-                Assert.Equal(new[] { "VFR" }, Get<TabControl>(uc, "tabControl1").TabPages.Cast<TabPage>().Select(p => p.Text));
+                Assert.Equal(new[] { "VFR" }, Pages(uc));
                 TreeView vfrs = Get<TreeView>(uc, "tvVfrs");
                 vfrs.SelectedNode = vfrs.Nodes[0].Nodes[0];
                 Assert.StartsWith("formset title = 0x0001", Get<TreeView>(uc, "tvVfrParse").Nodes[0].Text);
