@@ -2415,7 +2415,7 @@ namespace Uefi
         private string GetUniString(int stringId, string lang)
         {
             if (Hii != null)
-                return Hii.GetString(stringId, lang);
+                return Hii.GetString(stringId, UefiBiosEditor.FirmwareForm.Instance.CurrentLanguage);
             else
                 return String.Empty;
         }
