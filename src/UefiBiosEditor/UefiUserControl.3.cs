@@ -164,7 +164,7 @@ namespace UefiBiosEditor
                             {
                                 setVfrOutput.AppendFormat(nl + ifrlevel + "  name = STRING_TOKEN(" + EfiUniParser.STRING_TOKEN_PREFIX + "0x{0}) /*{1}*/,", nameValue.ToString("X4"), efiHiiDb.GetString((int)nameValue, language, lang));
                             }
-                            setVfrOutput.Append(nl + ifrlevel + "  guid = 0x" + (varstore.BrowserStorage.Guid).ToString().ToUpper() + ";");
+                            setVfrOutput.Append(nl + ifrlevel + "  guid = " + (varstore.BrowserStorage.Guid).ToString().ToUpper() + ";");
                         }
                         break;
                     case EfiIfrParser.OpCode.EFI_IFR_DEFAULTSTORE_OP:
@@ -243,8 +243,8 @@ namespace UefiBiosEditor
                         AddStatementNode2((FormBrowserStatement)efiIfr, curNode, efiHiiDb, language, lang);
                         setVfrOutput.Append("oneof");
                         AddStatementText((FormBrowserStatement)efiIfr, setVfrOutput, efiHiiDb, language, lang, ifrlevel, nl);
-                        setVfrOutput.Append(nl + ifrlevel + "maximum = 0x" + oneOf.Maximum + ",");
-                        setVfrOutput.Append(nl + ifrlevel + "minimum = 0x" + oneOf.Minimum + ",");
+                        setVfrOutput.Append(nl + ifrlevel + "maximum = " + oneOf.Maximum + ",");
+                        setVfrOutput.Append(nl + ifrlevel + "minimum = " + oneOf.Minimum + ",");
                         break;
                     case EfiIfrParser.OpCode.EFI_IFR_NUMERIC_OP:
                         var numeric = (FormBrowserNumeric)efiIfr;
@@ -253,11 +253,10 @@ namespace UefiBiosEditor
                         AddStatementNode2((FormBrowserStatement)efiIfr, curNode, efiHiiDb, language, lang);
                         setVfrOutput.Append("numeric");
                         AddStatementText((FormBrowserStatement)efiIfr, setVfrOutput, efiHiiDb, language, lang, ifrlevel, nl);
-                        // Numeric bounds are written in decimal. Only the step is prefixed with
-                        // 0x.
+                        // Numeric bounds and step are written in decimal.
                         setVfrOutput.Append(nl + ifrlevel + "maximum = " + numeric.Maximum + ",");
                         setVfrOutput.Append(nl + ifrlevel + "minimum = " + numeric.Minimum + ",");
-                        setVfrOutput.Append(nl + ifrlevel + "step = 0x" + numeric.Step + ",");
+                        setVfrOutput.Append(nl + ifrlevel + "step = " + numeric.Step + ",");
                         break;
                     case EfiIfrParser.OpCode.EFI_IFR_ORDERED_LIST_OP:
                         var orderedList = (FormBrowserOrderedList)efiIfr;
@@ -334,7 +333,7 @@ namespace UefiBiosEditor
                             }
                             ifrValue = "= " + ifrValue;
                         }
-                        curNode.Text = "default = " + ifrValue;
+                        curNode.Text = "default " + ifrValue;
                         treeNode = curNode.Nodes.Add("defaultstore = " + qDefault.DefaultId.ToString());
                         // DefaultId is cast to byte before formatting, so only its low eight bits
                         // appear, padded to four hex digits. For example, 0x0101 becomes "0001".
@@ -571,11 +570,11 @@ namespace UefiBiosEditor
                     case EfiIfrParser.OpCode.EFI_IFR_LOCKED_OP:
                         curNode.Text = efiIfr.OpCode.ToString();
                         break;
-                    // GUID opcodes are split by their extended opcode. Any unknown extension falls
-                    // back to printing its GUID as a generic guidop.
+                    // GUID opcodes of the Tiano GUID are split by their extended opcode. Any other
+                    // GUID or unknown extension falls back to printing its GUID as a generic guidop.
                     case EfiIfrParser.OpCode.EFI_IFR_GUID_OP:
                         var guidOp = (FormBrowserGuid)efiIfr;
-                        switch (guidOp.ExtendOpCode)
+                        switch (guidOp.Guid == FormBrowserGuid.EfiIfrTianoGuid ? guidOp.ExtendOpCode : (FormBrowserGuid.IfrExtend)(-1))
                         {
                             case FormBrowserGuid.IfrExtend.EFI_IFR_EXTEND_OP_LABEL:
                                 curNode.Text = "label " + ((FormBrowserGuidLabel)guidOp).Number;

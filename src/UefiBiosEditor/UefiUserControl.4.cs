@@ -330,7 +330,7 @@ namespace UefiBiosEditor
                     else if (section.Type == EfiSection.SectionType.EFI_SECTION_COMPRESSION)
                     {
                         EfiSectionCompression compressionSection = (EfiSectionCompression)section;
-                        foreach (EfiSection subSection in compressionSection.Sections)
+                        foreach (EfiSection subSection in compressionSection.Sections ?? new List<EfiSection>())
                         {
                             if (subSection.Type == EfiSection.SectionType.EFI_SECTION_GUID_DEFINED)
                             {
@@ -505,12 +505,12 @@ namespace UefiBiosEditor
                     list.Add(file);
                 }
 
-                // A file that matches this GUID is added even when IsVfrFile is false, because the
-                // PE32 fallback in ConstructVfrTree relies on it.
+                // A file that matches this GUID is added when IsVfrFile is false too (once only),
+                // because the PE32 fallback in ConstructVfrTree relies on it.
                 Guid setupGUID = new Guid("899407D7-99FE-43d8-9A21-79EC328CAC21");
 
                 // If we can't find hii resources then we'll parse the entire PE32 instead.
-                if (file.Name == setupGUID)
+                if (file.Name == setupGUID && !file.IsVfrFile)
                 {
                     list.Add(file);
                 }
@@ -707,7 +707,7 @@ namespace UefiBiosEditor
                 tn2.Tag = volume.ExtHeader;
                 TreeNode tn3 = tn.Nodes.Add("ExtEntry");
                 tn3.Tag = volume.ExtEntry;
-                if (volume.ExtEntry.ExtEntryType == EfiFirmwareVolumeExtEntry.EFI_FV_EXT_TYPE_GUID_TYPE)
+                if (volume.ExtEntry.ExtEntryType == EfiFirmwareVolumeExtEntry.EFI_FV_EXT_TYPE_GUID_TYPE && ((EfiFirmwareVolumeExtEntryGuidType)volume.ExtEntry).WinCertUefiGuid != null)
                 {
                     EfiFirmwareVolumeExtEntryGuidType ext = (EfiFirmwareVolumeExtEntryGuidType)volume.ExtEntry;
                     TreeNode tn4 = tn3.Nodes.Add("WinCertUefiGuid");

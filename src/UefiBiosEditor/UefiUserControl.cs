@@ -607,9 +607,7 @@ namespace UefiBiosEditor
     //--VfrTreeView and StorageTreeView--
     public void Construct(Uefi.EfiHii hii)
     {
-      // storageList starts empty and nothing fills it here, so the storage tree loop below adds no
-      // nodes.
-      List<Uefi.BrowserStorage> storageList = new List<Uefi.BrowserStorage>();
+      List<Uefi.BrowserStorage> storageList = hii.BrowserStorageList;
       tvVfrs.BeginUpdate();
 
       TreeNode root = tvVfrs.Nodes.Add("IFR");

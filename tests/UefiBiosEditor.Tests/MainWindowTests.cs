@@ -22,7 +22,7 @@ namespace UefiBiosEditor.Tests
     {
         const BindingFlags Members = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
 
-        static T Get<T>(object owner, string name)
+        internal static T Get<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, Members).GetValue(owner);
         }
@@ -47,7 +47,7 @@ namespace UefiBiosEditor.Tests
         /// Runs answer on the first visible T other than the main window once a modal loop shows
         /// it. After ten seconds without one, the dialogs are closed: the test fails, not hangs.
         /// </summary>
-        static void WhenShown<T>(Action<T> answer) where T : Form
+        internal static void WhenShown<T>(Action<T> answer) where T : Form
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
             int ticks = 0;
@@ -70,7 +70,7 @@ namespace UefiBiosEditor.Tests
             timer.Start();
         }
 
-        static FirmwareForm Start()
+        internal static FirmwareForm Start()
         {
             FirmwareForm form = new FirmwareForm();
             form.Show();
@@ -81,7 +81,7 @@ namespace UefiBiosEditor.Tests
         /// <summary>
         /// Drops the file on the window, and waits for its tab.
         /// </summary>
-        static UefiUserControl Open(FirmwareForm form, string path)
+        internal static UefiUserControl Open(FirmwareForm form, string path)
         {
             TabControl tabs = Get<TabControl>(form, "tabControl1");
             int count = tabs.TabCount;
@@ -103,7 +103,7 @@ namespace UefiBiosEditor.Tests
             Application.DoEvents();
         }
 
-        static IEnumerable<string> Pages(UefiUserControl uc)
+        internal static IEnumerable<string> Pages(UefiUserControl uc)
         {
             return Get<TabControl>(uc, "tabControl1").TabPages.Cast<TabPage>().Select(p => p.Text);
         }
