@@ -21,7 +21,8 @@ namespace Uefi
     ///     0x03  UINT8   Reserved
     ///     0x04  UINT32  NameId
     ///     0x08  UINT32  NamespaceId
-    ///     0x0C  UINT32  Attributes   2 boot service, 6 boot service and runtime, 7 also non-volatile
+    ///     0x0C  UINT32  Attributes   2 boot service, 6 boot service and runtime, 7 also non-volatile,
+    ///                                0x10 authenticated write access
     ///     0x10  UINT32  DataSize
     ///     0x14  GUID    Namespace    only with Types bit 0
     ///     ....  CHAR16  Name[]       only with Types bit 1: UCS-2 up to and with a zero character

@@ -160,7 +160,7 @@ namespace UefiBiosEditor
                 Array.Copy(dpBytes, 0, filePathBytes, ptr, dpBytes.Length);
                 ptr += dpBytes.Length;
             }
-            filePathBytes[ptr] = 0x74;
+            filePathBytes[ptr] = 0x7F;
             filePathBytes[ptr+1] = 0xFF;
             filePathBytes[ptr+2] = 4;
             filePathBytes[ptr+3] = 0;

@@ -296,7 +296,7 @@ namespace UefiBiosEditor
 
         private void tsmiLvVariableDelete_Click(object sender, EventArgs e)
         {
-            if (CurrentNvStorage == null && lvVariable.FocusedItem == null)
+            if (CurrentNvStorage == null || lvVariable.FocusedItem == null)
             {
                 return;
             }
@@ -336,7 +336,9 @@ namespace UefiBiosEditor
                 br.Close();
 
                 // Create EfiVariable
-                EfiVariable variable = EdkVariable.ParseVariable(((SystemNvDataFv)CurrentNvStorage).VariableType, data, 0);
+                EfiVariable variable = CurrentNvStorage.Type == NvStorageType.SystemNvData
+                    ? (EfiVariable)EdkVariable.ParseVariable(((SystemNvDataFv)CurrentNvStorage).VariableType, data, 0)
+                    : NvramVariable.ParseVariable(data, 0, data.Length, 0);
 
                 // Insert new EfiVariable in List
                 if (variable != null)
@@ -352,7 +354,7 @@ namespace UefiBiosEditor
 
         private void tsmiLvVariableExport_Click(object sender, EventArgs e)
         {
-            if (CurrentNvStorage == null && lvVariable.FocusedItem == null)
+            if (CurrentNvStorage == null || lvVariable.FocusedItem == null)
             {
                 return;
             }
@@ -372,7 +374,7 @@ namespace UefiBiosEditor
 
         private void tsmiLvVariableReplace_Click(object sender, EventArgs e)
         {
-            if (CurrentNvStorage == null && lvVariable.FocusedItem == null)
+            if (CurrentNvStorage == null || lvVariable.FocusedItem == null)
             {
                 return;
             }
@@ -418,7 +420,7 @@ namespace UefiBiosEditor
 
         private void tsmiLvVariableExportData_Click(object sender, EventArgs e)
         {
-            if (CurrentNvStorage == null && lvVariable.FocusedItem == null)
+            if (CurrentNvStorage == null || lvVariable.FocusedItem == null)
             {
                 return;
             }
@@ -440,7 +442,7 @@ namespace UefiBiosEditor
 
         private void tsmiLvVariableReplaceData_Click(object sender, EventArgs e)
         {
-            if (CurrentNvStorage == null && lvVariable.FocusedItem == null)
+            if (CurrentNvStorage == null || lvVariable.FocusedItem == null)
             {
                 return;
             }
@@ -469,7 +471,7 @@ namespace UefiBiosEditor
 
         private void btnVariableUpdate_Click(object sender, EventArgs e)
         {
-            if (CurrentNvStorage == null && lvVariable.FocusedItem == null)
+            if (CurrentNvStorage == null || lvVariable.FocusedItem == null)
             {
                 return;
             }
@@ -648,7 +650,7 @@ namespace UefiBiosEditor
             hexBoxDellVariable.ByteProvider = dbp;
 
             // Update Attribute and State RadioButtons
-            if(pos.Attributes == 6)
+            if(pos.Attributes == 0x10)
                 rbDellVariableAttrAccess.Checked = true;
             else if(pos.Attributes == 2)
                 rbDellVariableAttrVBS.Checked = true;
@@ -816,7 +818,7 @@ namespace UefiBiosEditor
 
         private void btnDellVariableUpdate_Click(object sender, EventArgs e)
         {
-            if (CurrentDellVariable == null && lvDellVariable.FocusedItem == null)
+            if (CurrentDellVariable == null || lvDellVariable.FocusedItem == null)
             {
                 return;
             }

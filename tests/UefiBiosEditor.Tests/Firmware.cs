@@ -1,4 +1,8 @@
 using System.IO;
+using Xunit;
+
+// The tests that drive windows and answer dialogs must not run at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace UefiBiosEditor.Tests
 {

@@ -169,7 +169,7 @@ namespace UefiBiosEditor.Tests
         #region Dell variable store
         private static readonly Guid Namespace = new Guid("12345678-9ABC-DEF0-1122-334455667788");
 
-        private static byte[] Position(byte state, uint nameId, uint attributes, Guid? ns, string name, byte[] data)
+        internal static byte[] Position(byte state, uint nameId, uint attributes, Guid? ns, string name, byte[] data)
         {
             MemoryStream stream = new MemoryStream();
             BinaryWriter writer = new BinaryWriter(stream);
@@ -197,7 +197,7 @@ namespace UefiBiosEditor.Tests
         /// 16 KB of erased flash with a 4 KB store at 0x1000: a stored named position with a
         /// namespace, a deleted one without either, and a stored named one.
         /// </summary>
-        private static byte[] ImageWithDellStore()
+        internal static byte[] ImageWithDellStore()
         {
             byte[] image = Erased(0x4000);
             byte[] positions = Position(0x05, 0x10, 7, Namespace, "Setup", new byte[] { 1, 2, 3, 4 })

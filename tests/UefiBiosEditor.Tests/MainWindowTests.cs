@@ -27,12 +27,12 @@ namespace UefiBiosEditor.Tests
             return (T)owner.GetType().GetField(name, Members).GetValue(owner);
         }
 
-        static object Call(object owner, string name, params object[] args)
+        internal static object Call(object owner, string name, params object[] args)
         {
             return owner.GetType().GetMethod(name, Members).Invoke(owner, args);
         }
 
-        static void Pump(Func<bool> done)
+        internal static void Pump(Func<bool> done)
         {
             Stopwatch watch = Stopwatch.StartNew();
             while (!done())
@@ -91,12 +91,12 @@ namespace UefiBiosEditor.Tests
             return form.CurrentUefiUserControl;
         }
 
-        static void ShowPage(UefiUserControl uc, string page)
+        internal static void ShowPage(UefiUserControl uc, string page)
         {
             Get<TabControl>(uc, "tabControl1").SelectedTab = Get<TabPage>(uc, page);
         }
 
-        static void Select(ListView lv, ListViewItem item)
+        internal static void Select(ListView lv, ListViewItem item)
         {
             lv.FocusedItem = item;
             item.Selected = true;
@@ -215,6 +215,8 @@ namespace UefiBiosEditor.Tests
                 WhenShown<GoToOffsetForm>(f => { Get<TextBox>(f, "txtOffset").Text = "0x1F0"; Get<Button>(f, "btnOK").PerformClick(); });
                 Get<ToolStripMenuItem>(form, "tsmiMainGoToOffset").PerformClick();
                 Assert.Equal(0x1F0, hexBox.SelectionStart);
+                // Mono leaves the owned find window up after the main window goes.
+                find.Hide();
             }
         }
 

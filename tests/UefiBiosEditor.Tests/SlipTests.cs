@@ -3,13 +3,16 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using Uefi;
 using Xunit;
+using static UefiBiosEditor.Tests.MainWindowTests;
 
 namespace UefiBiosEditor.Tests
 {
     /// <summary>
-    /// Slips in the variable and certificate layer, each shown on input the test builds.
+    /// Slips in the variable and certificate layer and in the variable pages and Boot Option
+    /// dialog, each shown on input the test builds or on OVMF's variable store.
     /// </summary>
     public class SlipTests
     {
@@ -87,6 +90,130 @@ namespace UefiBiosEditor.Tests
 
             Assert.Equal(certLength, signed.WinCertUefiGuid.ToBytes().Length);
             Assert.Equal(EfiSection.EFI_SECTION_RAW, (byte)signed.Sections.Single().ToBytes()[3]);
+        }
+        static string TempFile(byte[] bytes)
+        {
+            string path = Path.GetTempFileName();
+            File.WriteAllBytes(path, bytes);
+            return path;
+        }
+
+        /// <summary>
+        /// Answers the file dialog Mono shows with path, as a user typing it and pressing Open.
+        /// </summary>
+        static void AnswerFileDialog(string path)
+        {
+            WhenShown<Form>(f =>
+            {
+                foreach (ComboBox box in f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox))) box.Text = path;
+                f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
+            });
+        }
+
+        [Fact]
+        public void VariableHandlersWithAStoreButNoFocusedRowDoNothing()
+        {
+            using (FirmwareForm form = Start())
+            {
+                UefiUserControl uc = Open(form, Firmware.VarsMsPath);
+                ShowPage(uc, "tpVariable");
+                int count = uc.CurrentNvStorage.VariableList.Count;
+                Assert.Null(Get<ListView>(uc, "lvVariable").FocusedItem);
+                foreach (string handler in new[] { "tsmiLvVariableDelete_Click", "tsmiLvVariableExport_Click", "tsmiLvVariableExportData_Click", "btnVariableUpdate_Click" })
+                {
+                    Call(uc, handler, uc, EventArgs.Empty);
+                }
+                Assert.Equal(count, uc.CurrentNvStorage.VariableList.Count);
+            }
+        }
+
+        [Fact]
+        public void DellPageShowsAttributesAndIgnoresUpdateWithNoFocusedRow()
+        {
+            string path = TempFile(FirmwareImageTests.ImageWithDellStore());
+            try
+            {
+                using (FirmwareForm form = Start())
+                {
+                    UefiUserControl uc = Open(form, path);
+                    ShowPage(uc, "tpDellVariable");
+                    ListView lv = Get<ListView>(uc, "lvDellVariable");
+                    Call(uc, "btnDellVariableUpdate_Click", uc, EventArgs.Empty);
+
+                    Select(lv, lv.Items[2]);
+                    Assert.True(Get<RadioButton>(uc, "rbDellVariableAttrVRT").Checked);
+                    Assert.False(Get<RadioButton>(uc, "rbDellVariableAttrAccess").Checked);
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void ImportIntoAnNvarStoreAddsTheVariable()
+        {
+            // A 4 KB volume holding one raw file named as an NVAR store, with the store above.
+            byte[] store = NvarStore().Take(0x100).ToArray();
+            byte[] file = NvarStorage.NvarFfsGuid.ToByteArray().Concat(new byte[] { 0, 0, 0x01, 0 })
+                .Concat(BitConverter.GetBytes(24 + store.Length).Take(3)).Concat(new byte[] { 0xF8 }).Concat(store).ToArray();
+            byte[] image = Enumerable.Repeat((byte)0xFF, 0x1000).ToArray();
+            new byte[16].Concat(EfiFirmwareFile.gEfiFirmwareFileSystem2Guid.ToByteArray()).Concat(BitConverter.GetBytes(0x1000L))
+                .Concat(Encoding.ASCII.GetBytes("_FVH")).Concat(BitConverter.GetBytes(EfiFirmwareVolume.EFI_FVB2_ERASE_POLARITY))
+                .Concat(new byte[] { 0x48, 0, 0, 0, 0, 0, 0, 2, 1, 0, 0, 0, 0, 0x10, 0, 0 }).Concat(new byte[8]).Concat(file).ToArray().CopyTo(image, 0);
+            string imagePath = TempFile(image);
+            string variablePath = TempFile(Nvar(0x86, "Imported", new byte[] { 7 }, new byte[0]));
+            try
+            {
+                using (FirmwareForm form = Start())
+                {
+                    UefiUserControl uc = Open(form, imagePath);
+                    ShowPage(uc, "tpVariable");
+                    Assert.IsType<NvarStorage>(uc.CurrentNvStorage);
+
+                    AnswerFileDialog(variablePath);
+                    Call(uc, "tsmiLvVariableImport_Click", uc, EventArgs.Empty);
+
+                    Assert.Equal("Imported", uc.CurrentNvStorage.VariableList.Last().Name);
+                }
+            }
+            finally
+            {
+                File.Delete(imagePath);
+                File.Delete(variablePath);
+            }
+        }
+
+        [Fact]
+        public void BootOptionUpdateEndsThePathWithTheEndNode()
+        {
+            using (FirmwareForm form = Start())
+            {
+                UefiUserControl uc = Open(form, Firmware.VarsMsPath);
+                ShowPage(uc, "tpVariable");
+                ListView lv = Get<ListView>(uc, "lvVariable");
+                Get<ToolStripMenuItem>(uc, "tsmiLvVariableAdd").PerformClick();
+                Select(lv, lv.Items[lv.Items.Count - 1]);
+                Get<TextBox>(uc, "txtVariableName").Text = "BootOrder";
+                Get<TextBox>(uc, "txtVariableGuid").Text = EfiVariable.EfiGlobalVariableGuidString;
+                Get<Button>(uc, "btnVariableUpdate").PerformClick();
+
+                string option = null;
+                WhenShown<BootOptionForm>(f =>
+                {
+                    option = Get<ComboBox>(f, "cbBootOption").Text.Substring(0, 8);
+                    Get<TextBox>(f, "txtDevicePath").Text = "PciRoot(0x0)/Pci(0x1F,0x2)";
+                    Get<Button>(f, "btnUpdate").PerformClick();
+                    f.Close();
+                });
+                Get<ToolStripMenuItem>(form, "tsmiMainBootOption").PerformClick();
+
+                byte[] data = uc.CurrentNvStorage.GetVariable(option, EfiVariable.EfiGlobalVariableGuid).Data;
+                int pathLength = BitConverter.ToUInt16(data, 4);
+                int pathStart = 6 + 2 * (CommonMethod.UnicodeGetString(data, 6).Length + 1);
+                Assert.Equal(new byte[] { 0x7F, 0xFF, 4, 0 }, data.Skip(pathStart + pathLength - 4).Take(4));
+            }
         }
     }
 }

@@ -12,10 +12,8 @@ namespace UefiBiosEditor.Tests
 {
     /// <summary>
     /// Slips in the file, VFR and storage trees and in the VFR text, shown through the main window
-    /// on a tiny image and a small form package that the tests build. The collection is the one
-    /// xunit gives MainWindowTests, so the two never drive windows and dialogs at the same time.
+    /// on a tiny image and a small form package that the tests build.
     /// </summary>
-    [Collection("Test collection for UefiBiosEditor.Tests.MainWindowTests")]
     public class TreeSlipTests
     {
         static readonly Guid SetupGuid = new Guid("899407D7-99FE-43D8-9A21-79EC328CAC21");
