@@ -1,78 +1,21 @@
-using System;
-using System.Collections;
 using System.Globalization;
-using System.Windows.Forms;
 
 namespace UefiBiosEditor
 {
     /// <summary>
     /// Orders the rows of the Dell variable list by the clicked column. Column 0 holds the decimal
     /// storage index and columns 1-5, 7 and 8 hex numbers, so these compare by value; the
-    /// namespace GUID compares as text. With no order chosen the rows keep storage order: Mono
-    /// sorts again, and unstably, on every Add while a sorter is set, so "equal" would scramble
-    /// the list.
+    /// namespace GUID compares as text. With no order chosen the rows keep storage order.
     /// </summary>
-    public class DellVariableListViewColumnSorter : IComparer
+    public class DellVariableListViewColumnSorter : VariableListViewColumnSorter
     {
-        public DellVariableListViewColumnSorter()
+        protected override NumberStyles? ColumnStyle(int column)
         {
-            SortColumn = 0;
-            Order = SortOrder.None;
-        }
-
-        /// <summary>
-        /// Index of the column to sort by.
-        /// </summary>
-        public int SortColumn { get; set; }
-
-        /// <summary>
-        /// Ascending, Descending, or None for storage order.
-        /// </summary>
-        public SortOrder Order { get; set; }
-
-        public int Compare(object x, object y)
-        {
-            ListViewItem itemX = (ListViewItem)x;
-            ListViewItem itemY = (ListViewItem)y;
-            int result = 0;
-
-            if (Order != SortOrder.None)
+            if (column == 0)
             {
-                string textX = itemX.SubItems[SortColumn].Text;
-                string textY = itemY.SubItems[SortColumn].Text;
-                switch (SortColumn)
-                {
-                    case 0:
-                        result = CompareNumber(textX, textY, NumberStyles.Integer);
-                        break;
-                    case 6:
-                        result = string.Compare(textX, textY, StringComparison.OrdinalIgnoreCase);
-                        break;
-                    default:
-                        result = CompareNumber(textX, textY, NumberStyles.AllowHexSpecifier);
-                        break;
-                }
-                if (Order == SortOrder.Descending)
-                {
-                    result = -result;
-                }
+                return NumberStyles.Integer;
             }
-
-            // Equal rows, and every row when no order is chosen, stay in storage order.
-            if (result == 0)
-            {
-                result = CompareNumber(itemX.Text, itemY.Text, NumberStyles.Integer);
-            }
-            return result;
-        }
-
-        private static int CompareNumber(string x, string y, NumberStyles style)
-        {
-            long valueX;
-            long valueY;
-            long.TryParse(x, style, CultureInfo.InvariantCulture, out valueX);
-            long.TryParse(y, style, CultureInfo.InvariantCulture, out valueY);
-            return valueX.CompareTo(valueY);
+            return column == 6 ? (NumberStyles?)null : NumberStyles.AllowHexSpecifier;
         }
     }
 }

@@ -39,20 +39,9 @@ namespace UefiBiosEditor
             {
                 string textX = itemX.SubItems[SortColumn].Text;
                 string textY = itemY.SubItems[SortColumn].Text;
-                switch (SortColumn)
-                {
-                    case 0:
-                        result = CompareNumber(textX, textY, NumberStyles.Integer);
-                        break;
-                    case 1:
-                    case 4:
-                    case 5:
-                        result = CompareNumber(textX, textY, NumberStyles.AllowHexSpecifier);
-                        break;
-                    default:
-                        result = string.Compare(textX, textY, StringComparison.OrdinalIgnoreCase);
-                        break;
-                }
+                NumberStyles? style = ColumnStyle(SortColumn);
+                result = style.HasValue ? CompareNumber(textX, textY, style.Value)
+                    : string.Compare(textX, textY, StringComparison.OrdinalIgnoreCase);
                 if (Order == SortOrder.Descending)
                 {
                     result = -result;
@@ -65,6 +54,24 @@ namespace UefiBiosEditor
                 result = CompareNumber(itemX.Text, itemY.Text, NumberStyles.Integer);
             }
             return result;
+        }
+
+        /// <summary>
+        /// How a column's text compares: as a decimal or hex number, or as text when null.
+        /// </summary>
+        protected virtual NumberStyles? ColumnStyle(int column)
+        {
+            switch (column)
+            {
+                case 0:
+                    return NumberStyles.Integer;
+                case 1:
+                case 4:
+                case 5:
+                    return NumberStyles.AllowHexSpecifier;
+                default:
+                    return null;
+            }
         }
 
         private static int CompareNumber(string x, string y, NumberStyles style)
