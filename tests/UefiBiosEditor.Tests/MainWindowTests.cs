@@ -331,7 +331,7 @@ namespace UefiBiosEditor.Tests
         }
 
         [Fact]
-        public void BootOptionAppendsToABootOrderAddedOnTheVariablePage()
+        public void BootOptionUpdatesAnOptionAndAppendsToABootOrderAddedOnTheVariablePage()
         {
             using (FirmwareForm form = Start())
             {
@@ -349,12 +349,20 @@ namespace UefiBiosEditor.Tests
                 WhenShown<BootOptionForm>(f =>
                 {
                     option = Convert.ToUInt16(Get<ComboBox>(f, "cbBootOption").Text.Substring(4, 4), 16);
+                    Get<TextBox>(f, "txtDevicePath").Text = "PciRoot(0x0)/Pci(0x1F,0x2)";
+                    Get<Button>(f, "btnUpdate").PerformClick();
                     Get<Button>(f, "btnAddBootOption").PerformClick();
                     Get<Button>(f, "btnSaveBootOrder").PerformClick();
                     f.Close();
                 });
                 Get<ToolStripMenuItem>(form, "tsmiMainBootOption").PerformClick();
                 Assert.Equal(BitConverter.GetBytes(option), uc.CurrentNvStorage.GetVariable("BootOrder", EfiVariable.EfiGlobalVariableGuid).Data);
+
+                // The updated option's file path list ends with the end-of-device-path node.
+                byte[] data = uc.CurrentNvStorage.GetVariable("Boot" + option.ToString("X4"), EfiVariable.EfiGlobalVariableGuid).Data;
+                int pathLength = BitConverter.ToUInt16(data, 4);
+                int pathStart = 6 + 2 * (CommonMethod.UnicodeGetString(data, 6).Length + 1);
+                Assert.Equal(new byte[] { 0x7F, 0xFF, 4, 0 }, data.Skip(pathStart + pathLength - 4).Take(4));
             }
         }
 

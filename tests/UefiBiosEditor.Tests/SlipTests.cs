@@ -11,8 +11,8 @@ using static UefiBiosEditor.Tests.MainWindowTests;
 namespace UefiBiosEditor.Tests
 {
     /// <summary>
-    /// Slips in the variable and certificate layer and in the variable pages and Boot Option
-    /// dialog, each shown on input the test builds or on OVMF's variable store.
+    /// Slips in the variable and certificate layer and in the variable pages, each shown on input
+    /// the test builds or on OVMF's variable store.
     /// </summary>
     public class SlipTests
     {
@@ -182,37 +182,6 @@ namespace UefiBiosEditor.Tests
             {
                 File.Delete(imagePath);
                 File.Delete(variablePath);
-            }
-        }
-
-        [Fact]
-        public void BootOptionUpdateEndsThePathWithTheEndNode()
-        {
-            using (FirmwareForm form = Start())
-            {
-                UefiUserControl uc = Open(form, Firmware.VarsMsPath);
-                ShowPage(uc, "tpVariable");
-                ListView lv = Get<ListView>(uc, "lvVariable");
-                Get<ToolStripMenuItem>(uc, "tsmiLvVariableAdd").PerformClick();
-                Select(lv, lv.Items[lv.Items.Count - 1]);
-                Get<TextBox>(uc, "txtVariableName").Text = "BootOrder";
-                Get<TextBox>(uc, "txtVariableGuid").Text = EfiVariable.EfiGlobalVariableGuidString;
-                Get<Button>(uc, "btnVariableUpdate").PerformClick();
-
-                string option = null;
-                WhenShown<BootOptionForm>(f =>
-                {
-                    option = Get<ComboBox>(f, "cbBootOption").Text.Substring(0, 8);
-                    Get<TextBox>(f, "txtDevicePath").Text = "PciRoot(0x0)/Pci(0x1F,0x2)";
-                    Get<Button>(f, "btnUpdate").PerformClick();
-                    f.Close();
-                });
-                Get<ToolStripMenuItem>(form, "tsmiMainBootOption").PerformClick();
-
-                byte[] data = uc.CurrentNvStorage.GetVariable(option, EfiVariable.EfiGlobalVariableGuid).Data;
-                int pathLength = BitConverter.ToUInt16(data, 4);
-                int pathStart = 6 + 2 * (CommonMethod.UnicodeGetString(data, 6).Length + 1);
-                Assert.Equal(new byte[] { 0x7F, 0xFF, 4, 0 }, data.Skip(pathStart + pathLength - 4).Take(4));
             }
         }
     }
