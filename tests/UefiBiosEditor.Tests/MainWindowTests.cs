@@ -79,12 +79,33 @@ namespace UefiBiosEditor.Tests
         }
 
         /// <summary>
+        /// Posts to the window's own thread, as Application.Run's context does for the program.
+        /// Mono's WindowsFormsSynchronizationContext posts to the first thread that used it, and
+        /// xunit may run this test on another one, where the loader's completion would never come.
+        /// </summary>
+        class WindowContext : SynchronizationContext
+        {
+            readonly Control mWindow;
+
+            public WindowContext(Control window)
+            {
+                mWindow = window;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                mWindow.BeginInvoke(d, state);
+            }
+        }
+
+        /// <summary>
         /// Drops the file on the window, and waits for its tab.
         /// </summary>
         internal static UefiUserControl Open(FirmwareForm form, string path)
         {
             TabControl tabs = Get<TabControl>(form, "tabControl1");
             int count = tabs.TabCount;
+            SynchronizationContext.SetSynchronizationContext(new WindowContext(form));
             DataObject data = new DataObject(DataFormats.FileDrop, new[] { path });
             Call(form, "FirmwareForm_DragDrop", form, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
             Pump(() => tabs.TabCount > count);
