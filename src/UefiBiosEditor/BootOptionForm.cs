@@ -362,6 +362,7 @@ namespace UefiBiosEditor
 
         private void btnAddBootOption_Click(object sender, EventArgs e)
         {
+            if (cbBootOption.SelectedIndex == -1) return;
             Uefi.EfiVariable var = mBootOptionList[cbBootOption.SelectedIndex];
             // This drops the "Boot" prefix and parses the four hex digits as the option number.
             ushort value = Uefi.CommonMethod.ConvertHexToUInt16(var.Name.Remove(0, 4));
@@ -380,6 +381,7 @@ namespace UefiBiosEditor
 
         private void btnSaveBootOrder_Click(object sender, EventArgs e)
         {
+            if (mBootOrderVariable == null) return;
             // Save BootOrder variable
             byte[] varData = new byte[lvBootOrder.Items.Count * 2];
             mBootOrder = new ushort[lvBootOrder.Items.Count];

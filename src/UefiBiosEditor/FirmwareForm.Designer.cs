@@ -254,7 +254,7 @@ namespace UefiBiosEditor
             this.tsmiMainReclaim});
             this.buildBToolStripMenuItem.Name = "buildBToolStripMenuItem";
             this.buildBToolStripMenuItem.Size = new System.Drawing.Size(61, 20);
-            this.buildBToolStripMenuItem.Text = "Build(B)";
+            this.buildBToolStripMenuItem.Text = "Build(&B)";
             // 
             // tsmiMainReclaim
             // 

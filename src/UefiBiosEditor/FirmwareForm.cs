@@ -596,7 +596,7 @@ namespace UefiBiosEditor
                 options.Hex = hex;
             }
 
-            HexBox hexBox = CurrentUefiUserControl.GetCurrentHexBox;
+            HexBox hexBox = CurrentUefiUserControl?.GetCurrentHexBox;
             if (hexBox == null) return;
             long position = hexBox.Find(options);
             Debug.WriteLine("Find: " + position, "FindInHex()");

@@ -29,7 +29,7 @@ namespace UefiBiosEditor
             this.label1.Name = "label1";
             this.label1.Size = new System.Drawing.Size(128, 13);
             this.label1.TabIndex = 3;
-            this.label1.Text = "IFR opcode bytes (hex):";
+            this.label1.Text = "HII form packages, each with its 4-byte header (hex):";
             // 
             // txtIfrText
             // 

@@ -155,8 +155,8 @@ namespace UefiBiosEditor
             }
 
             // Move
-            lvVariable.Items.Insert(targetindex, (ListViewItem)source.Clone());
             lvVariable.Items.Remove(source);
+            lvVariable.Items.Insert(targetindex > sourceindex ? targetindex - 1 : targetindex, source);
 
             // Update Variable to move
             CurrentNvStorage.VariableList.Remove(sourceVariable);
@@ -729,8 +729,8 @@ namespace UefiBiosEditor
             }
 
             // Move
-            lvDellVariable.Items.Insert(targetindex, (ListViewItem)source.Clone());
             lvDellVariable.Items.Remove(source);
+            lvDellVariable.Items.Insert(targetindex > sourceindex ? targetindex - 1 : targetindex, source);
 
             // Update Variable to move
             CurrentDellVariable.PositionList.Remove(sourceVariable);

@@ -188,6 +188,11 @@ namespace UefiBiosEditor.Tests
                 Assert.Equal("Offset: 40 (0x28)", Get<ToolStripStatusLabel>(uc, "tsslFirmwareOffset").Text);
                 Assert.Equal("Bit: 01011111", Get<ToolStripStatusLabel>(uc, "tsslFirmwareBit").Text);
 
+                // Another node's bytes show from their first line, wherever the last were scrolled.
+                hexBox.SelectionStart = hexBox.ByteProvider.Length;
+                tree.SelectedNode = tree.Nodes[0].Nodes[0];
+                Assert.Equal(0, hexBox.Controls.OfType<VScrollBar>().Single().Value);
+
                 // A middle click on the tab header closes it and drops the image.
                 System.Drawing.Rectangle header = Get<TabControl>(form, "tabControl1").GetTabRect(0);
                 Call(form, "TabControl1_MouseClick", null, new MouseEventArgs(MouseButtons.Middle, 1, header.X + 5, header.Y + 5, 0));
@@ -236,6 +241,12 @@ namespace UefiBiosEditor.Tests
                 WhenShown<GoToOffsetForm>(f => { Get<TextBox>(f, "txtOffset").Text = "0x1F0"; Get<Button>(f, "btnOK").PerformClick(); });
                 Get<ToolStripMenuItem>(form, "tsmiMainGoToOffset").PerformClick();
                 Assert.Equal(0x1F0, hexBox.SelectionStart);
+
+                // With the tab closed, F3 and Find Next find nothing.
+                System.Drawing.Rectangle header = Get<TabControl>(form, "tabControl1").GetTabRect(0);
+                Call(form, "TabControl1_MouseClick", null, new MouseEventArgs(MouseButtons.Middle, 1, header.X + 5, header.Y + 5, 0));
+                Assert.True((bool)Call(form, "ProcessCmdKey", new Message(), Keys.F3));
+                Get<Button>(find, "btnFindNext").PerformClick();
                 // Mono leaves the owned find window up after the main window goes.
                 find.Hide();
             }
@@ -308,6 +319,8 @@ namespace UefiBiosEditor.Tests
                 Assert.Equal(2, store.IndexOf(moved));
                 Assert.Equal(lv.Items.Cast<ListViewItem>().Select(i => (EfiVariable)i.Tag), store.Where(v => lv.Items.Cast<ListViewItem>().Any(i => i.Tag == v)));
                 Assert.Same(moved, lv.SelectedItems[0].Tag);
+                // The row itself moves: Mono paints no cells of a clone once its source is gone.
+                Assert.Same(source, lv.SelectedItems[0]);
 
                 Call(uc, "lvVariable_ColumnClick", lv, new ColumnClickEventArgs(2));
                 Assert.Equal(Column(lv, 2).OrderBy(n => n, StringComparer.OrdinalIgnoreCase), Column(lv, 2));
@@ -384,6 +397,41 @@ namespace UefiBiosEditor.Tests
                 int pathLength = BitConverter.ToUInt16(data, 4);
                 int pathStart = 6 + 2 * (CommonMethod.UnicodeGetString(data, 6).Length + 1);
                 Assert.Equal(new byte[] { 0x7F, 0xFF, 4, 0 }, data.Skip(pathStart + pathLength - 4).Take(4));
+            }
+        }
+
+        [Fact]
+        public void BootOptionWithNoBootOptionSavesAndAddsNothing()
+        {
+            using (FirmwareForm form = Start())
+            {
+                UefiUserControl uc = Open(form, Firmware.VarsPath);
+                ShowPage(uc, "tpVariable");
+                ListView lv = Get<ListView>(uc, "lvVariable");
+                Get<ToolStripMenuItem>(uc, "tsmiLvVariableAdd").PerformClick();
+                Select(lv, lv.Items[lv.Items.Count - 1]);
+                Get<TextBox>(uc, "txtVariableName").Text = "BootOrder";
+                Get<TextBox>(uc, "txtVariableGuid").Text = EfiVariable.EfiGlobalVariableGuidString;
+                Get<Button>(uc, "btnVariableUpdate").PerformClick();
+                byte[] order = uc.CurrentNvStorage.GetVariable("BootOrder", EfiVariable.EfiGlobalVariableGuid).Data;
+
+                Exception thrown = null;
+                WhenShown<BootOptionForm>(f =>
+                {
+                    try
+                    {
+                        Get<Button>(f, "btnSaveBootOrder").PerformClick();
+                        Get<Button>(f, "btnAddBootOption").PerformClick();
+                    }
+                    catch (Exception e)
+                    {
+                        thrown = e;
+                    }
+                    f.Close();
+                });
+                Get<ToolStripMenuItem>(form, "tsmiMainBootOption").PerformClick();
+                Assert.Null(thrown);
+                Assert.Equal(order, uc.CurrentNvStorage.GetVariable("BootOrder", EfiVariable.EfiGlobalVariableGuid).Data);
             }
         }
 
