@@ -27,6 +27,8 @@ namespace UefiBiosEditor
             this.colHeaderGuid = new System.Windows.Forms.ColumnHeader();
             this.colHeaderDifference = new System.Windows.Forms.ColumnHeader();
             this.btnClose = new System.Windows.Forms.Button();
+            this.btnCopyToRight = new System.Windows.Forms.Button();
+            this.btnCopyToLeft = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
             // label1
@@ -46,7 +48,7 @@ namespace UefiBiosEditor
             this.cbLeft.FormattingEnabled = true;
             this.cbLeft.Location = new System.Drawing.Point(60, 12);
             this.cbLeft.Name = "cbLeft";
-            this.cbLeft.Size = new System.Drawing.Size(552, 21);
+            this.cbLeft.Size = new System.Drawing.Size(672, 21);
             this.cbLeft.TabIndex = 0;
             // 
             // label2
@@ -66,7 +68,7 @@ namespace UefiBiosEditor
             this.cbRight.FormattingEnabled = true;
             this.cbRight.Location = new System.Drawing.Point(60, 39);
             this.cbRight.Name = "cbRight";
-            this.cbRight.Size = new System.Drawing.Size(552, 21);
+            this.cbRight.Size = new System.Drawing.Size(672, 21);
             this.cbRight.TabIndex = 1;
             // 
             // btnCompare
@@ -99,7 +101,7 @@ namespace UefiBiosEditor
             this.lvDifference.HideSelection = false;
             this.lvDifference.Location = new System.Drawing.Point(12, 95);
             this.lvDifference.Name = "lvDifference";
-            this.lvDifference.Size = new System.Drawing.Size(600, 300);
+            this.lvDifference.Size = new System.Drawing.Size(720, 300);
             this.lvDifference.TabIndex = 3;
             this.lvDifference.UseCompatibleStateImageBehavior = false;
             this.lvDifference.View = System.Windows.Forms.View.Details;
@@ -112,30 +114,54 @@ namespace UefiBiosEditor
             // colHeaderGuid
             // 
             this.colHeaderGuid.Text = "GUID";
-            this.colHeaderGuid.Width = 250;
+            this.colHeaderGuid.Width = 290;
             // 
             // colHeaderDifference
             // 
             this.colHeaderDifference.Text = "Difference";
-            this.colHeaderDifference.Width = 180;
+            this.colHeaderDifference.Width = 240;
             // 
             // btnClose
             // 
             this.btnClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
             this.btnClose.DialogResult = System.Windows.Forms.DialogResult.Cancel;
-            this.btnClose.Location = new System.Drawing.Point(537, 401);
+            this.btnClose.Location = new System.Drawing.Point(657, 401);
             this.btnClose.Name = "btnClose";
             this.btnClose.Size = new System.Drawing.Size(75, 23);
             this.btnClose.TabIndex = 4;
             this.btnClose.Text = "Close";
             this.btnClose.UseVisualStyleBackColor = true;
             // 
+            // btnCopyToRight
+            // 
+            this.btnCopyToRight.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.btnCopyToRight.Enabled = false;
+            this.btnCopyToRight.Location = new System.Drawing.Point(12, 401);
+            this.btnCopyToRight.Name = "btnCopyToRight";
+            this.btnCopyToRight.Size = new System.Drawing.Size(90, 23);
+            this.btnCopyToRight.TabIndex = 9;
+            this.btnCopyToRight.Text = "Copy to Right";
+            this.btnCopyToRight.UseVisualStyleBackColor = true;
+            // 
+            // btnCopyToLeft
+            // 
+            this.btnCopyToLeft.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Left)));
+            this.btnCopyToLeft.Enabled = false;
+            this.btnCopyToLeft.Location = new System.Drawing.Point(108, 401);
+            this.btnCopyToLeft.Name = "btnCopyToLeft";
+            this.btnCopyToLeft.Size = new System.Drawing.Size(90, 23);
+            this.btnCopyToLeft.TabIndex = 10;
+            this.btnCopyToLeft.Text = "Copy to Left";
+            this.btnCopyToLeft.UseVisualStyleBackColor = true;
+            // 
             // VariableCompareForm
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.CancelButton = this.btnClose;
-            this.ClientSize = new System.Drawing.Size(624, 436);
+            this.ClientSize = new System.Drawing.Size(744, 436);
+            this.Controls.Add(this.btnCopyToLeft);
+            this.Controls.Add(this.btnCopyToRight);
             this.Controls.Add(this.btnClose);
             this.Controls.Add(this.lvDifference);
             this.Controls.Add(this.lblResult);
@@ -164,5 +190,7 @@ namespace UefiBiosEditor
         private System.Windows.Forms.ColumnHeader colHeaderGuid;
         private System.Windows.Forms.ColumnHeader colHeaderDifference;
         private System.Windows.Forms.Button btnClose;
+        private System.Windows.Forms.Button btnCopyToRight;
+        private System.Windows.Forms.Button btnCopyToLeft;
     }
 }

@@ -10,6 +10,8 @@ namespace UefiBiosEditor
     /// Compares the variable stores of two open images. Variables are matched by name and GUID;
     /// deleted ones are left out, and of several live copies the last in the store counts. The
     /// list shows the variables that are only on one side or whose attributes or data differ.
+    /// Copy to Right and Copy to Left bring the selected variable across, and the stores are
+    /// compared again.
     /// </summary>
     public partial class VariableCompareForm : Form
     {
@@ -41,6 +43,57 @@ namespace UefiBiosEditor
             }
 
             btnCompare.Click += new EventHandler(this.BtnCompare_Click);
+            btnCopyToRight.Click += new EventHandler(this.BtnCopyToRight_Click);
+            btnCopyToLeft.Click += new EventHandler(this.BtnCopyToLeft_Click);
+            lvDifference.SelectedIndexChanged += new EventHandler(this.LvDifference_SelectedIndexChanged);
+        }
+
+        void LvDifference_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            btnCopyToRight.Enabled = btnCopyToLeft.Enabled = lvDifference.SelectedItems.Count > 0;
+        }
+
+        void BtnCopyToRight_Click(object sender, EventArgs e)
+        {
+            CopyVariable(mStorageList[cbLeft.SelectedIndex], mStorageList[cbRight.SelectedIndex]);
+        }
+
+        void BtnCopyToLeft_Click(object sender, EventArgs e)
+        {
+            CopyVariable(mStorageList[cbRight.SelectedIndex], mStorageList[cbLeft.SelectedIndex]);
+        }
+
+        /// <summary>
+        /// Gives the live variable of the selected row in target the data and attributes it has in
+        /// source, or adds one of target's kind when target has none; then compares again. A row
+        /// whose variable source does not hold changes nothing.
+        /// </summary>
+        void CopyVariable(INvStorage source, INvStorage target)
+        {
+            string key = GetKey((EfiVariable)lvDifference.SelectedItems[0].Tag);
+            EfiVariable from;
+            if (!GetLiveVariables(source).TryGetValue(key, out from))
+            {
+                return;
+            }
+
+            EfiVariable to;
+            if (!GetLiveVariables(target).TryGetValue(key, out to))
+            {
+                if (target.Type == NvStorageType.SystemNvData)
+                {
+                    to = new EdkVariable(((SystemNvDataFv)target).VariableType, from.Name, from.VendorGuid, from.Data);
+                }
+                else
+                {
+                    to = new NvramVariable(from.Name, from.VendorGuid, from.Data);
+                }
+                target.VariableList.Add(to);
+            }
+            to.Data = from.Data;
+            to.Attributes = from.Attributes;
+
+            BtnCompare_Click(this, EventArgs.Empty);
         }
 
         void BtnCompare_Click(object sender, EventArgs e)
@@ -86,6 +139,7 @@ namespace UefiBiosEditor
                 }
             }
             lvDifference.EndUpdate();
+            LvDifference_SelectedIndexChanged(this, EventArgs.Empty);
 
             lblResult.Text = lvDifference.Items.Count.ToString() + " difference" + (lvDifference.Items.Count == 1 ? "" : "s");
         }
@@ -95,6 +149,7 @@ namespace UefiBiosEditor
             ListViewItem item = lvDifference.Items.Add(variable.Name);
             item.SubItems.Add(variable.VendorGuid.ToString().ToUpper());
             item.SubItems.Add(difference);
+            item.Tag = variable;
         }
 
         /// <summary>
@@ -107,10 +162,15 @@ namespace UefiBiosEditor
             {
                 if (!variable.Deleted)
                 {
-                    variables[variable.Name + "|" + variable.VendorGuid.ToString()] = variable;
+                    variables[GetKey(variable)] = variable;
                 }
             }
             return variables;
+        }
+
+        static string GetKey(EfiVariable variable)
+        {
+            return variable.Name + "|" + variable.VendorGuid.ToString();
         }
     }
 }

@@ -70,6 +70,19 @@ namespace UefiBiosEditor.Tests
             timer.Start();
         }
 
+        /// <summary>
+        /// Answers the file dialog Mono shows with path, as a user typing it and pressing Open or
+        /// Save.
+        /// </summary>
+        internal static void AnswerFileDialog(string path)
+        {
+            WhenShown<Form>(f =>
+            {
+                foreach (ComboBox box in f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox))) box.Text = path;
+                f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open" || b.Text.Replace("&", "") == "Save").PerformClick();
+            });
+        }
+
         internal static FirmwareForm Start()
         {
             FirmwareForm form = new FirmwareForm();
@@ -127,6 +140,11 @@ namespace UefiBiosEditor.Tests
         internal static IEnumerable<string> Pages(UefiUserControl uc)
         {
             return Get<TabControl>(uc, "tabControl1").TabPages.Cast<TabPage>().Select(p => p.Text);
+        }
+
+        internal static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
+        {
+            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
         }
 
         static List<string> Column(ListView lv, int column)
@@ -436,26 +454,57 @@ namespace UefiBiosEditor.Tests
         }
 
         [Fact]
-        public void VariableCompareListsTheVariablesOnlyOneStoreHolds()
+        public void VariableCompareCopiesVariablesToTheRightImageThatSaveWrites()
         {
-            using (FirmwareForm form = Start())
+            string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".fd");
+            try
             {
-                Open(form, Firmware.VarsPath);
-                Open(form, Firmware.VarsMsPath);
-                List<string> rows = null;
-                WhenShown<VariableCompareForm>(f =>
+                using (FirmwareForm form = Start())
                 {
-                    ComboBox left = Get<ComboBox>(f, "cbLeft");
-                    ComboBox right = Get<ComboBox>(f, "cbRight");
-                    left.SelectedIndex = left.Items.Cast<string>().ToList().FindIndex(s => s.StartsWith("OVMF_VARS.fd:"));
-                    right.SelectedIndex = right.Items.Cast<string>().ToList().FindIndex(s => s.StartsWith("OVMF_VARS.ms.fd:"));
-                    Get<Button>(f, "btnCompare").PerformClick();
-                    rows = Get<ListView>(f, "lvDifference").Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[2].Text).ToList();
-                    f.Close();
-                });
-                Get<ToolStripMenuItem>(form, "tsmiMainVariableCompare").PerformClick();
-                Assert.Contains("PK Only in right", rows);
-                Assert.Contains("db Only in right", rows);
+                    Open(form, Firmware.VarsMsPath);
+                    UefiUserControl uc = Open(form, Firmware.VarsMsPath);
+                    // The right copy lacks PK, and its Timeout holds other data.
+                    List<EfiVariable> right = uc.CurrentNvStorage.VariableList;
+                    EfiVariable pk = right.Single(v => v.Name == "PK" && !v.Deleted);
+                    right.Remove(pk);
+                    right.Single(v => v.Name == "Timeout" && !v.Deleted).Data = new byte[] { 9, 9 };
+                    List<string> before = null, after = null;
+                    WhenShown<VariableCompareForm>(f =>
+                    {
+                        Get<ComboBox>(f, "cbLeft").SelectedIndex = 0;
+                        Get<ComboBox>(f, "cbRight").SelectedIndex = 1;
+                        Get<Button>(f, "btnCompare").PerformClick();
+                        ListView lv = Get<ListView>(f, "lvDifference");
+                        before = lv.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[2].Text).ToList();
+                        foreach (string name in new[] { "PK", "Timeout" })
+                        {
+                            Select(lv, lv.Items.Cast<ListViewItem>().Single(i => i.Text == name));
+                            Get<Button>(f, "btnCopyToRight").PerformClick();
+                        }
+                        after = lv.Items.Cast<ListViewItem>().Select(i => i.Text).ToList();
+                        f.Close();
+                    });
+                    Get<ToolStripMenuItem>(form, "tsmiMainVariableCompare").PerformClick();
+                    Assert.Equal(new[] { "PK Only in left", "Timeout Data" }, before.OrderBy(r => r));
+                    Assert.Empty(after);
+                    Assert.Contains("PK", Column(Get<ListView>(uc, "lvVariable"), 2));
+                    Assert.Contains(All(Get<TreeView>(uc, "tvFiles").Nodes), n => n.Text == "PK");
+
+                    AnswerFileDialog(saved);
+                    Get<ToolStripMenuItem>(form, "tsmiMainSave").PerformClick();
+                    INvStorage original = form.FirmwareImageList[0].NvStorageList[0];
+                    INvStorage reopened = Open(form, saved).CurrentNvStorage;
+                    foreach (EfiVariable variable in original.VariableList.Where(v => !v.Deleted))
+                    {
+                        EfiVariable stored = reopened.GetVariable(variable.Name, variable.VendorGuid);
+                        Assert.Equal(variable.Data, stored.Data);
+                        Assert.Equal(variable.Attributes, stored.Attributes);
+                    }
+                }
+            }
+            finally
+            {
+                File.Delete(saved);
             }
         }
 

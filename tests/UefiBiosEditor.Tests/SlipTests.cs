@@ -98,17 +98,6 @@ namespace UefiBiosEditor.Tests
             return path;
         }
 
-        /// <summary>
-        /// Answers the file dialog Mono shows with path, as a user typing it and pressing Open.
-        /// </summary>
-        static void AnswerFileDialog(string path)
-        {
-            WhenShown<Form>(f =>
-            {
-                foreach (ComboBox box in f.Controls.OfType<ComboBox>().Where(c => c.GetType() == typeof(ComboBox))) box.Text = path;
-                f.Controls.OfType<Button>().First(b => b.Text.Replace("&", "") == "Open").PerformClick();
-            });
-        }
 
         [Fact]
         public void VariableHandlersWithAStoreButNoFocusedRowDoNothing()

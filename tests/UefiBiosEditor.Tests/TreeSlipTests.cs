@@ -47,11 +47,6 @@ namespace UefiBiosEditor.Tests
             return BitConverter.GetBytes(body.Length + 4).Take(3).Concat(new[] { type }).Concat(body).ToArray();
         }
 
-        static IEnumerable<TreeNode> All(TreeNodeCollection nodes)
-        {
-            return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
-        }
-
         /// <summary>
         /// One 4 KB volume whose extension header holds a GUID entry of a format other than signed
         /// contents, so it carries no certificate. Its one file is the setup file, and it is a
