@@ -188,15 +188,7 @@ namespace Uefi
             {
                 return null;
             }
-            try
-            {
-                return new EfiFirmwareVolume(header, mBinary, offset);
-            }
-            catch (Exception)
-            {
-                // A volume whose contents the parsers cannot follow stays a plain region.
-                return null;
-            }
+            return new EfiFirmwareVolume(header, mBinary, offset);
         }
 
         private void AddGap(int start, int end)

@@ -65,7 +65,7 @@ namespace Uefi
             {
                 if (IsFormPackage(data, pe32.HeaderSize + offset + 4))
                 {
-                    AddIfrParser(() => new EfiIfrParser(this, pe32, offset));
+                    IfrList.Add(new EfiIfrParser(this, pe32, offset));
                 }
             }
         }
@@ -164,20 +164,6 @@ namespace Uefi
             BrowserStorageList = browserStorageList;
         }
 
-        /// <summary>
-        /// A damaged package can make the parser throw; it is then left out.
-        /// </summary>
-        private void AddIfrParser(Func<EfiIfrParser> createParser)
-        {
-            try
-            {
-                IfrList.Add(createParser());
-            }
-            catch (Exception)
-            {
-            }
-        }
-
         private static EfiSection FindPe32Section(List<EfiSection> sections)
         {
             if (sections == null)
@@ -213,8 +199,7 @@ namespace Uefi
             {
                 if (IsFormPackage(data, p))
                 {
-                    int offset = p;
-                    AddIfrParser(() => new EfiIfrParser(this, data, offset, PackageLength(data, offset)));
+                    IfrList.Add(new EfiIfrParser(this, data, p, PackageLength(data, p)));
                     p += PackageLength(data, p) - 1;
                 }
             }
