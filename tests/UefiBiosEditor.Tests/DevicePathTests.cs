@@ -49,17 +49,6 @@ namespace UefiBiosEditor.Tests
             Assert.Equal(text, ToText(Cat(bytes, EndNode)));
         }
 
-        [Fact]
-        public void FirmwareFilePathGoesToPiwgNodesAndBack()
-        {
-            string text = "Fv(" + FvGuid + ")/FvFile(" + FileGuid + ")";
-            byte[] expected = Cat(new byte[] { 0x04, 0x07, 0x14, 0x00 }, new Guid(FvGuid).ToByteArray(),
-                new byte[] { 0x04, 0x06, 0x14, 0x00 }, new Guid(FileGuid).ToByteArray());
-
-            Assert.Equal(expected, ToBytes(text));
-            Assert.Equal(text, ToText(Cat(expected, EndNode)));
-        }
-
         [Theory]
         [InlineData("Acpi(PNP0501,0x1)", 0x02, 0x01, 12)]
         [InlineData("USB(0x2,0x0)", 0x03, 0x05, 6)]
@@ -72,6 +61,8 @@ namespace UefiBiosEditor.Tests
         [InlineData("VenMsg(" + FvGuid + ")", 0x03, 0x0A, 20)]
         [InlineData("VenMedia(" + FvGuid + ",AB)", 0x04, 0x03, 21)]
         [InlineData("BBS(CDROM,Optical Drive,0x0)", 0x05, 0x01, 22)]
+        [InlineData("Fv(" + FvGuid + ")", 0x04, 0x07, 20)]
+        [InlineData("FvFile(" + FileGuid + ")", 0x04, 0x06, 20)]
         public void NamedNodeHasSpecHeaderAndRoundTrips(string text, int type, int subType, int length)
         {
             byte[] bytes = ToBytes(text);

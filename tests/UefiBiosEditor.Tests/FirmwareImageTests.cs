@@ -3,59 +3,57 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
+using Be.Windows.Forms;
 using Uefi;
 using Xunit;
+using static UefiBiosEditor.Tests.MainWindowTests;
 
 namespace UefiBiosEditor.Tests
 {
+    /// <summary>
+    /// The image as a whole, and its PCD, FIT, Microcode and Dell Variable pages.
+    /// </summary>
     public class FirmwareImageTests
     {
         #region OVMF
         [Fact]
-        public void OvmfOpensWithItsVolumesStoreAndPcdDatabases()
+        public void OvmfPcdPageListsThePeiAndDxeDatabases()
         {
-            EfiFirmwareImage image = new EfiFirmwareImage(Firmware.Read(Firmware.OvmfPath));
-
-            Assert.Equal(3, image.FirmwareVolumes.Count);
-            Assert.Equal(image.FirmwareVolumes.Cast<Binary>(), image.BinaryRegions);
-            Assert.Null(image.FIT);
-            Assert.Empty(image.Microcodes);
-
-            // The file tree fills the list from each volume's store, as ConstructFileTreeVolume does.
-            Assert.Empty(image.NvStorageList);
-            foreach (EfiFirmwareVolume volume in image.BinaryRegions.OfType<EfiFirmwareVolume>())
+            using (FirmwareForm form = Start())
             {
-                if (volume.NvStorage != null)
-                {
-                    image.NvStorageList.Add(volume.NvStorage);
-                }
-            }
-            SystemNvDataFv store = Assert.IsType<SystemNvDataFv>(Assert.Single(image.NvStorageList));
-            Assert.Equal(EdkVariable.EdkVariableType.AuthenticatedVariable, store.VariableType);
+                UefiUserControl uc = Open(form, Firmware.OvmfPath);
+                EfiFirmwareImage image = uc.FirmwareImage;
+                Assert.Equal(3, image.FirmwareVolumes.Count);
+                Assert.Equal(image.FirmwareVolumes.Cast<Binary>(), image.BinaryRegions);
+                Assert.Null(image.FIT);
+                Assert.Empty(image.Microcodes);
+                SystemNvDataFv store = Assert.IsType<SystemNvDataFv>(Assert.Single(image.NvStorageList));
+                Assert.Equal(EdkVariable.EdkVariableType.AuthenticatedVariable, store.VariableType);
 
-            // Both PCD drivers sit in the LZMA-compressed volume; only their database section parses.
-            foreach (Guid driver in new[] { PcdDatabase.gPcdPeiDataBaseGuid, PcdDatabase.gPcdDxeDataBaseGuid })
-            {
-                EfiFirmwareFile file = Assert.Single(image.FindFirmwareFiles(driver));
-                PcdDatabase pcd = Assert.Single(file.Sections
-                    .Select(section => PcdDatabase.Parse(section.SectionData.Source, section.SectionData.Offset)),
-                    database => database != null);
-                Assert.NotEmpty(pcd.LocalTokenNumberTable);
-                Assert.Equal(pcd.LocalTokenNumberTable.Count, pcd.PcdInfoList.Count);
-                Assert.Equal(pcd.PcdDatabaseInit.Length, (uint)pcd.ToBytes().Length);
-                foreach (uint token in pcd.LocalTokenNumberTable)
+                // Both PCD drivers sit in the LZMA-compressed volume; only their database section parses.
+                ShowPage(uc, "tpPcd");
+                TreeView tree = Get<TreeView>(uc, "tvPcd");
+                Assert.Equal(new[] { "PEI PCD", "DXE PCD" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text));
+                foreach (TreeNode group in tree.Nodes)
                 {
-                    Assert.NotEqual("UNKNOWN", PcdDatabase.GetPcdTypeString(token));
-                    Assert.NotEqual("UNKNOWN", PcdDatabase.GetPcdDatumTypeString(token));
+                    TreeNode node = Assert.Single(group.Nodes.Cast<TreeNode>());
+                    PcdDatabase pcd = (PcdDatabase)node.Tag;
+                    tree.SelectedNode = node;
+                    Assert.Same(pcd.PcdDatabaseInit, Get<PropertyGrid>(uc, "propertyGrid2").SelectedObject);
+                    Assert.Equal(pcd.PcdDatabaseInit.Length, (uint)Get<HexBox>(uc, "hexBoxPcd").ByteProvider.Length);
+
+                    List<TreeNode> tokens = node.Nodes[0].Nodes.Cast<TreeNode>().ToList();
+                    Assert.Equal(pcd.LocalTokenNumberTable.Count, tokens.Count);
+                    Assert.DoesNotContain(tokens, t => t.Nodes[1].Text == "Type: UNKNOWN" || t.Nodes[2].Text == "Datum Type: UNKNOWN");
+                    Assert.Contains(tokens, t => t.Nodes[2].Text == "Datum Type: BOOLEAN");
+                    tree.SelectedNode = tokens.Last().Nodes[3];
+                    Assert.Same(pcd.PcdInfoList.Last(), Get<PropertyGrid>(uc, "propertyGrid2").SelectedObject);
                 }
-                Assert.Contains("BOOLEAN", pcd.LocalTokenNumberTable.Select(PcdDatabase.GetPcdDatumTypeString));
-                if (driver == PcdDatabase.gPcdDxeDataBaseGuid)
-                {
-                    Assert.NotEmpty(pcd.VariableHead);
-                    Assert.All(pcd.VariableHead, head => Assert.Equal("TCG2_VERSION", pcd.GetVariableName(head.StringIndex)));
-                }
+                List<TreeNode> variables = tree.Nodes[1].Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Text == "VariableHead").Nodes.Cast<TreeNode>().ToList();
+                Assert.NotEmpty(variables);
+                Assert.All(variables, head => Assert.EndsWith(": TCG2_VERSION", head.Text));
             }
-            Assert.Empty(image.FindFirmwareFiles(Guid.NewGuid()));
         }
 
         [Fact]
@@ -101,7 +99,7 @@ namespace UefiBiosEditor.Tests
         /// </summary>
         private static byte[] ImageWithFitAndMicrocode()
         {
-            byte[] image = Erased(0x10000);
+            byte[] image = Firmware.Erased(0x10000);
             long imageBase = 0x100000000 - image.Length;
 
             uint[] header = { 1, 0xB4, 0x04152019, 0x906EA, 0, 1, 0x22, 0x400 - 48, 0x400, 0, 0, 0 };
@@ -134,22 +132,38 @@ namespace UefiBiosEditor.Tests
         }
 
         [Fact]
-        public void FitListsItsEntriesAndMicrocodeHoldsTheUpdate()
+        public void FitAndMicrocodePagesShowTheTableAndExportTheUpdate()
         {
-            EfiFirmwareImage image = new EfiFirmwareImage(ImageWithFitAndMicrocode());
+            byte[] bytes = ImageWithFitAndMicrocode();
+            string path = VariablePageTests.TempFile(bytes);
+            string exported = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bin");
+            try
+            {
+                using (FirmwareForm form = Start())
+                {
+                    UefiUserControl uc = Open(form, path);
+                    Assert.Equal(new[] { "Firmware", "Variable", "VFR", "PCD", "FIT", "Microcode" }, Pages(uc));
+                    string fit = Get<RichTextBox>(uc, "rtbFit").Text;
+                    Assert.Contains(FitTableType.FIT_TABLE_TYPE_HEADER.ToString(), fit);
+                    Assert.Contains(FitTableType.FIT_TABLE_TYPE_MICROCODE.ToString(), fit);
+                    Assert.Equal(32, Get<HexBox>(uc, "hexBoxFit").ByteProvider.Length);
 
-            Assert.Equal(FitOffset, image.FIT.Offset);
-            Assert.Equal(new byte[] { 0, 1 }, image.FIT.Entries.Select(entry => entry.Type));
-            Assert.Equal(32, image.FIT.ToBytes().Length);
-            Assert.Contains(FitTableType.FIT_TABLE_TYPE_HEADER.ToString(), image.FIT.ToString());
-            Assert.Contains(FitTableType.FIT_TABLE_TYPE_MICROCODE.ToString(), image.FIT.ToString());
-
-            Microcode microcode = Assert.Single(image.Microcodes);
-            Assert.Equal(McOffset, microcode.Offset);
-            Assert.Equal(0x906EAu, microcode.MicrocodeHeader.ProcessorSignature.Uint32);
-            Assert.Equal(0xB4u, microcode.MicrocodeHeader.UpdateRevision);
-            Assert.Equal(0x400, microcode.ToBytes().Length);
-            Assert.Contains("04/15/2019", microcode.ToString());
+                    // Flags, signature, revision and offset name the update.
+                    ShowPage(uc, "tpMicrocode");
+                    TreeView tree = Get<TreeView>(uc, "tvMicrocode");
+                    tree.SelectedNode = Assert.Single(tree.Nodes.Cast<TreeNode>());
+                    Assert.Equal("22906ea_000000b4_00001000h", tree.SelectedNode.Text);
+                    Assert.Contains("04/15/2019", Get<RichTextBox>(uc, "rtbMicrocode").Text);
+                    AnswerFileDialog(exported);
+                    Get<ToolStripMenuItem>(uc, "tsmiTvMicrocodeExport").PerformClick();
+                    Assert.Equal(bytes.Skip(McOffset).Take(0x400), File.ReadAllBytes(exported));
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(exported);
+            }
         }
 
         [Fact]
@@ -199,7 +213,7 @@ namespace UefiBiosEditor.Tests
         /// </summary>
         internal static byte[] ImageWithDellStore()
         {
-            byte[] image = Erased(0x4000);
+            byte[] image = Firmware.Erased(0x4000);
             byte[] positions = Position(0x05, 0x10, 7, Namespace, "Setup", new byte[] { 1, 2, 3, 4 })
                 .Concat(Position(0x55, 0x20, 2, null, null, new byte[] { 9 }))
                 .Concat(Position(0x05, 0x30, 6, null, "Boot", new byte[] { 5, 6 })).ToArray();
@@ -210,36 +224,61 @@ namespace UefiBiosEditor.Tests
         }
 
         [Fact]
-        public void DellStoreListsPositionsAndKeepsEditsAndReclaim()
+        public void DellPageUpdatesMovesAndReclaimsPositionsThatSaveWrites()
         {
-            byte[] bytes = ImageWithDellStore();
-            EfiFirmwareImage image = new EfiFirmwareImage(bytes);
-            Assert.Equal(bytes, image.Build());
+            string path = VariablePageTests.TempFile(ImageWithDellStore());
+            string saved = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".bin");
+            try
+            {
+                using (FirmwareForm form = Start())
+                {
+                    UefiUserControl uc = Open(form, path);
+                    ShowPage(uc, "tpDellVariable");
+                    ListView lv = Get<ListView>(uc, "lvDellVariable");
+                    Assert.Equal(new[] { "10", "20", "30" }, Column(lv, 4));
+                    Assert.Equal(Namespace.ToString().ToUpper(), lv.Items[0].SubItems[6].Text);
+                    Assert.Equal("", lv.Items[1].SubItems[6].Text);
 
-            Assert.Equal(new[] { typeof(Binary), typeof(DellVariable2), typeof(Binary) }, image.BinaryRegions.Select(region => region.GetType()));
-            DellVariable2 store = (DellVariable2)image.BinaryRegions[1];
-            Assert.Equal(0x1000, store.Offset);
-            Assert.Equal(new[] { "Setup", "", "Boot" }, store.PositionList.Select(pos => pos.Name));
-            DellVariable2.StorePosition setup = store.PositionList[0];
-            Assert.Equal(Namespace, setup.Namespace);
-            Assert.True(setup.NamespaceOffset > 0);
-            Assert.Equal(0, store.PositionList[1].NamespaceOffset);
-            Assert.Equal(new byte[] { 1, 2, 3, 4 }, setup.Data);
-            Assert.Equal(new uint[] { 7, 2, 6 }, store.PositionList.Select(pos => pos.Attributes));
-            Assert.Equal(new byte[] { 0x05, 0x55, 0x05 }, store.PositionList.Select(pos => pos.State));
+                    // Update with no focused row changes nothing; attributes 6 show as VRT.
+                    Call(uc, "btnDellVariableUpdate_Click", uc, EventArgs.Empty);
+                    Select(lv, lv.Items[2]);
+                    Assert.True(Get<RadioButton>(uc, "rbDellVariableAttrVRT").Checked);
+                    Assert.False(Get<RadioButton>(uc, "rbDellVariableAttrAccess").Checked);
 
-            setup.Data = new byte[] { 0xA, 0xB, 0xC, 0xD, 0xE, 0xF };
-            store.PositionList[2].NameId = 0x31;
-            store.Reclaim();
-            Assert.Equal(2, store.PositionList.Count);
+                    Select(lv, lv.Items[0]);
+                    ((DynamicByteProvider)Get<HexBox>(uc, "hexBoxDellVariable").ByteProvider).WriteByte(0, 0xA);
+                    Get<TextBox>(uc, "txtDellVariableNameId").Text = "31";
+                    Get<Button>(uc, "btnDellVariableUpdate").PerformClick();
+                    Assert.Equal("31", lv.Items[0].SubItems[4].Text);
 
-            DellVariable2 reparsed = new EfiFirmwareImage(image.Build()).BinaryRegions.OfType<DellVariable2>().Single();
-            Assert.Equal(new[] { "Setup", "Boot" }, reparsed.PositionList.Select(pos => pos.Name));
-            Assert.Equal(setup.Data, reparsed.PositionList[0].Data);
-            Assert.Equal(6u, reparsed.PositionList[0].DataSize);
-            Assert.Equal(Namespace, reparsed.PositionList[0].Namespace);
-            Assert.Equal(0x31u, reparsed.PositionList[1].NameId);
-            Assert.Equal(new byte[] { 5, 6 }, reparsed.PositionList[1].Data);
+                    // The first row dragged after the last moves itself, cells and all.
+                    ListViewItem source = lv.Items[0];
+                    lv.InsertionMark.Index = 2;
+                    lv.InsertionMark.AppearsAfterItem = true;
+                    Call(uc, "lvDellVariable_DragDrop", lv, new DragEventArgs(new DataObject(source), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                    Assert.Same(source, lv.SelectedItems[0]);
+                    Assert.Equal(new[] { "20", "30", "31" }, Column(lv, 4));
+
+                    // Build > Reclaim > Dell Variable, confirmed, drops the deleted position.
+                    WhenShown<Form>(f => f.DialogResult = DialogResult.OK);
+                    Get<ToolStripMenuItem>(form, "tsmiMainReclaimDellVariable").PerformClick();
+                    Assert.Equal(new[] { "30", "31" }, Column(lv, 4));
+
+                    AnswerFileDialog(saved);
+                    Get<ToolStripMenuItem>(form, "tsmiMainSave").PerformClick();
+                    DellVariable2 reopened = Open(form, saved).FirmwareImage.BinaryRegions.OfType<DellVariable2>().Single();
+                    Assert.Equal(new[] { "Boot", "Setup" }, reopened.PositionList.Select(pos => pos.Name));
+                    Assert.Equal(new byte[] { 5, 6 }, reopened.PositionList[0].Data);
+                    Assert.Equal(new byte[] { 0xA, 2, 3, 4 }, reopened.PositionList[1].Data);
+                    Assert.Equal(0x31u, reopened.PositionList[1].NameId);
+                    Assert.Equal(Namespace, reopened.PositionList[1].Namespace);
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(saved);
+            }
         }
 
         [Fact]
@@ -274,10 +313,10 @@ namespace UefiBiosEditor.Tests
         [Fact]
         public void VolumeHeadersWithoutASaneLengthAreNotVolumes()
         {
-            byte[] image = Erased(0x4000);
-            VolumeHeader(image, 0x1000, 0);         // would never advance the scan
-            VolumeHeader(image, 0x2000, 0x1000);    // the one real volume
-            VolumeHeader(image, 0x3000, 0x100000);  // runs past the image end
+            byte[] image = Firmware.Erased(0x4000);
+            Firmware.VolumeHeader(0, 0).CopyTo(image, 0x1000);         // would never advance the scan
+            Firmware.VolumeHeader(0x1000, 0).CopyTo(image, 0x2000);    // the one real volume
+            Firmware.VolumeHeader(0x100000, 0).CopyTo(image, 0x3000);  // runs past the image end
 
             EfiFirmwareImage firmware = new EfiFirmwareImage(image);
 
@@ -285,26 +324,6 @@ namespace UefiBiosEditor.Tests
             Assert.Equal(new[] { 0, 0x2000, 0x3000 }, firmware.BinaryRegions.Select(region => region.Offset));
         }
 
-        /// <summary>
-        /// An empty file system volume header: FFS2, one block map entry, the rest erased.
-        /// </summary>
-        private static void VolumeHeader(byte[] image, int offset, ulong fvLength)
-        {
-            Array.Clear(image, offset, 0x48);
-            EfiFirmwareFile.gEfiFirmwareFileSystem2Guid.ToByteArray().CopyTo(image, offset + 0x10);
-            BitConverter.GetBytes(fvLength).CopyTo(image, offset + 0x20);
-            Encoding.ASCII.GetBytes("_FVH").CopyTo(image, offset + 0x28);
-            BitConverter.GetBytes(EfiFirmwareVolume.EFI_FVB2_ERASE_POLARITY).CopyTo(image, offset + 0x2C);
-            BitConverter.GetBytes((ushort)0x48).CopyTo(image, offset + 0x30);
-            image[offset + 0x37] = 2;
-            BitConverter.GetBytes(1).CopyTo(image, offset + 0x38);
-            BitConverter.GetBytes(0x1000).CopyTo(image, offset + 0x3C);
-        }
         #endregion
-
-        private static byte[] Erased(int length)
-        {
-            return Enumerable.Repeat((byte)0xFF, length).ToArray();
-        }
     }
 }

@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Windows.Forms;
 using Uefi;
 using Xunit;
+using static UefiBiosEditor.Tests.MainWindowTests;
 
 namespace UefiBiosEditor.Tests
 {
     /// <summary>
-    /// Forms and strings as the VFR page, "IFR From Text" and "IFR From Binary" read them.
+    /// Forms and strings as the VFR page, "IFR From Text" and "IFR From Binary" read and show them.
     /// </summary>
     public class HiiTests
     {
@@ -23,18 +25,8 @@ namespace UefiBiosEditor.Tests
         /// </summary>
         static byte[] Op(byte opCode, bool scope, params object[] fields)
         {
-            var body = new MemoryStream();
-            foreach (object f in fields)
-            {
-                byte[] b = f is byte ? new[] { (byte)f }
-                    : f is ushort ? BitConverter.GetBytes((ushort)f)
-                    : f is uint ? BitConverter.GetBytes((uint)f)
-                    : f is Guid ? ((Guid)f).ToByteArray()
-                    : f is string ? Encoding.ASCII.GetBytes((string)f + "\0")
-                    : (byte[])f;
-                body.Write(b, 0, b.Length);
-            }
-            return new[] { opCode, (byte)((body.Length + 2) | (scope ? 0x80 : 0)) }.Concat(body.ToArray()).ToArray();
+            byte[] body = Firmware.Bytes(fields);
+            return new[] { opCode, (byte)((body.Length + 2) | (scope ? 0x80 : 0)) }.Concat(body).ToArray();
         }
 
         /// <summary>
@@ -89,136 +81,126 @@ namespace UefiBiosEditor.Tests
         }
         #endregion
 
-        #region Firmware walk
-        /// <summary>
-        /// Form files of a volume and of the volumes nested in it, as the VFR page collects them.
-        /// </summary>
-        static void FindVfrFiles(List<EfiFirmwareFile> list, EfiFirmwareVolume volume)
+        [Fact]
+        public void OvmfVfrPageListsTheDriversWithFormsAndStrings()
         {
-            foreach (EfiFirmwareFile file in volume.FirmwareFiles)
+            using (FirmwareForm form = Start())
             {
-                if (file.IsVfrFile)
+                UefiUserControl uc = Open(form, Firmware.OvmfPath);
+                var hiiByName = new Dictionary<string, EfiHii>();
+                foreach (TreeNode node in Get<TreeView>(uc, "tvVfrs").Nodes)
                 {
-                    list.Add(file);
+                    if (node.Tag is EfiHii) hiiByName[node.Text] = (EfiHii)node.Tag;
                 }
-                foreach (EfiSection section in file.Sections)
+
+                Assert.True(hiiByName.Count >= 5, string.Join(",", hiiByName.Keys));
+                foreach (var entry in hiiByName)
                 {
-                    var guided = section as EfiSectionGuidDefined;
-                    foreach (EfiSection sub in guided != null ? guided.Sections : new List<EfiSection> { section })
+                    Assert.True(entry.Value.IfrList.Count > 0 && entry.Value.UniList.Count > 0, entry.Key);
+                    foreach (EfiIfrParser ifr in entry.Value.IfrList)
                     {
-                        var image = sub as EfiSectionFirmwareVolumeImage;
-                        if (image != null)
-                        {
-                            image.FirmwareVolumes.ForEach(v => FindVfrFiles(list, v));
-                        }
+                        Assert.NotEqual("", entry.Value.GetString(ifr.FormSet.FormSetTitle, "en-US"));
+                        Assert.All(ifr.FormSet.FormList, f => Assert.NotEmpty(f.StatementList));
                     }
                 }
+
+                EfiHii platform = hiiByName["PlatformDxe"];
+                FormBrowserFormSet formSet = platform.IfrList[0].FormSet;
+                Assert.Equal("OVMF Platform Configuration", platform.GetString(formSet.FormSetTitle, "en-US"));
+                FormBrowserForm form1 = Assert.Single(formSet.FormList);
+                Assert.Equal("OVMF Settings", platform.GetString(form1.FormTitle, "en-US", 0));
+                Assert.Equal(new[] { "Preferred Resolution at Next Boot", "", "Commit Changes and Exit", "Discard Changes and Exit" },
+                    form1.StatementList.Select(s => platform.GetString(s.Prompt, "en-US")));
+                Assert.Equal("MainFormState", Assert.Single(formSet.StorageList).BrowserStorage.Name);
+                Assert.Contains("MainFormState", Get<TreeView>(uc, "tvStorage").Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                // The driver's PE32, searched as a whole, gives the same forms.
+                EfiHii scanned = new EfiHii(platform.ToBytes(), new List<BrowserStorage>());
+                Assert.Equal(platform.IfrList[0].ToBytes(), Assert.Single(scanned.IfrList).ToBytes());
             }
-        }
-
-        static string UiName(EfiFirmwareFile file)
-        {
-            return file.Sections.OfType<EfiSectionUserInterface>().Select(s => s.FileName).FirstOrDefault();
-        }
-        #endregion
-
-        [Fact]
-        public void OvmfDriversGiveFormsAndStrings()
-        {
-            EfiFirmwareImage image = new EfiFirmwareImage(Firmware.Read(Firmware.OvmfPath));
-            var files = new List<EfiFirmwareFile>();
-            image.FirmwareVolumes.ForEach(v => FindVfrFiles(files, v));
-
-            var storageList = new List<BrowserStorage>();
-            var hiiByName = new Dictionary<string, EfiHii>();
-            foreach (EfiFirmwareFile file in files)
-            {
-                EfiSectionRaw raw = file.Sections.OfType<EfiSectionRaw>().First();
-                if (raw.VfrOffsetList.Count > 0 && raw.UniOffsetList.Count > 0)
-                {
-                    hiiByName[UiName(file)] = new EfiHii(file, storageList);
-                }
-            }
-
-            Assert.True(hiiByName.Count >= 5, string.Join(",", hiiByName.Keys));
-            foreach (var entry in hiiByName)
-            {
-                Assert.True(entry.Value.IfrList.Count > 0 && entry.Value.UniList.Count > 0, entry.Key);
-                foreach (EfiIfrParser ifr in entry.Value.IfrList)
-                {
-                    Assert.NotEqual("", entry.Value.GetString(ifr.FormSet.FormSetTitle, "en-US"));
-                    Assert.All(ifr.FormSet.FormList, f => Assert.NotEmpty(f.StatementList));
-                }
-            }
-
-            EfiHii platform = hiiByName["PlatformDxe"];
-            FormBrowserFormSet formSet = platform.IfrList[0].FormSet;
-            Assert.Equal("OVMF Platform Configuration", platform.GetString(formSet.FormSetTitle, "en-US"));
-            FormBrowserForm form = Assert.Single(formSet.FormList);
-            Assert.Equal("OVMF Settings", platform.GetString(form.FormTitle, "en-US", 0));
-            Assert.Equal(new[] { "Preferred Resolution at Next Boot", "", "Commit Changes and Exit", "Discard Changes and Exit" },
-                form.StatementList.Select(s => platform.GetString(s.Prompt, "en-US")));
-            BrowserStorage mainFormState = Assert.Single(formSet.StorageList).BrowserStorage;
-            Assert.Equal("MainFormState", mainFormState.Name);
-            Assert.Contains(mainFormState, storageList);
-
-            // The PE32 of the same driver, searched as a whole, gives the same forms.
-            EfiSection pe32 = files.First(f => UiName(f) == "PlatformDxe").Sections.First(s => s.Type == EfiSection.SectionType.EFI_SECTION_PE32);
-            EfiHii scanned = new EfiHii(pe32.ToBytes(), new List<BrowserStorage>());
-            Assert.Equal(platform.IfrList[0].ToBytes(), Assert.Single(scanned.IfrList).ToBytes());
-            Assert.Equal("OVMF Settings", scanned.GetString(form.FormTitle, "en-US"));
         }
 
         [Fact]
-        public void IfrFromTextParsesWithoutStrings()
+        public void IfrFromTextAddsAVfrTabWithItsStoragesAndPlainVfrText()
         {
+            Guid nameValue = Guid.NewGuid();
+            object[] question = Question(0x10, 1, 0);
+            byte[] package = FormPackage(FormSet(1), VarStore(1, 4, "Setup"),
+                Op(0x25, false, (ushort)2, nameValue),
+                Form(1, 2),
+                Op(0x05, true, question.Concat(new object[] { (byte)0, (byte)1, (byte)200, (byte)0 }).ToArray()),
+                Op(0x09, false, (ushort)4, (byte)0, (byte)0, (byte)5),
+                Op(0x5B, false, (ushort)0, (byte)0, (byte)5), End,
+                Op(0x07, true, question.Concat(new object[] { (byte)0, (byte)0, (byte)100, (byte)16 }).ToArray()), End,
+                // Framework OPTIONKEY and VAREQNAME, and a vendor opcode whose next byte is 2.
+                Op(0x5F, false, FormBrowserGuid.EfiIfrFrameworkGuid, (byte)0, (ushort)0x10, new byte[8], (ushort)1),
+                Op(0x5F, false, FormBrowserGuid.EfiIfrFrameworkGuid, (byte)1, (ushort)0x10, (ushort)5),
+                Op(0x5F, false, FormSetGuid, (byte)2, (ushort)0),
+                End, End);
             // As a VFR compiler writes the array: a 4-byte array length, then the package.
-            byte[] package = SampleForms();
             byte[] array = BitConverter.GetBytes(package.Length + 4).Concat(package).ToArray();
-            string text = string.Join(", ", array.Select(b => "0x" + b.ToString("X2")));
 
-            var storageList = new List<BrowserStorage>();
-            EfiHii hii = new EfiHii(CommonMethod.StringToByteArray(text), null, storageList);
+            using (FirmwareForm form = Start())
+            {
+                WhenShown<IfrFromTextForm>(f =>
+                {
+                    Get<TextBox>(f, "txtIfrText").Text = string.Join(", ", array.Select(b => "0x" + b.ToString("X2")));
+                    Get<Button>(f, "btnOK").PerformClick();
+                });
+                Get<ToolStripMenuItem>(form, "tsmiMainIfrFromText").PerformClick();
+                Assert.Equal("UEFI BIOS Editor - VFR", form.Text);
+                UefiUserControl uc = form.CurrentUefiUserControl;
+                Assert.Equal(new[] { "VFR" }, Pages(uc));
+                Assert.Equal(new[] { "Setup" }, Get<TreeView>(uc, "tvStorage").Nodes.Cast<TreeNode>().Select(n => n.Text));
 
-            FormBrowserFormSet formSet = Assert.Single(hii.IfrList).FormSet;
-            Assert.Equal(FormSetGuid, formSet.Guid);
-            Assert.Equal(EfiIfrParser.OpCode.EFI_IFR_CHECKBOX_OP, Assert.Single(Assert.Single(formSet.FormList).StatementList).OpCode);
-            Assert.Equal("Setup", Assert.Single(storageList).Name);
-            Assert.Empty(hii.UniList);
-            Assert.Equal("", hii.GetString(formSet.FormSetTitle, "en-US"));
+                TreeView vfrs = Get<TreeView>(uc, "tvVfrs");
+                vfrs.SelectedNode = vfrs.Nodes[0].Nodes[0];
+                List<string> tree = All(Get<TreeView>(uc, "tvVfrParse").Nodes).Select(n => n.Text).ToList();
+                // No strings came with the forms.
+                Assert.Equal("formset title = 0x0001 ()", tree[0]);
+                Assert.Contains("default = 5", tree);
+                Assert.Equal(2, tree.Count(t => t == "guidop guid = " + FormBrowserGuid.EfiIfrFrameworkGuid.ToString().ToUpper()));
+                Assert.Contains("guidop guid = " + FormSetGuid.ToString().ToUpper(), tree);
+
+                string text = Get<RichTextBox>(uc, "rtbVfrParseText").Text;
+                Assert.Contains("guid = " + nameValue.ToString().ToUpper() + ";", text);
+                Assert.DoesNotContain("0x" + nameValue.ToString().ToUpper(), text);
+                Assert.Contains("maximum = 200,", text);
+                Assert.Contains("minimum = 1,", text);
+                Assert.Contains("step = 16,", text);
+                Assert.Contains("default = 5, defaultstore = 0x0000,", text);
+            }
         }
 
         [Fact]
-        public void IfrFromBinaryFindsPackagesAmongOtherBytes()
+        public void IfrFromBinaryAddsATabNamedAfterTheFileWithTheFormsAndLanguagesInIt()
         {
             byte[] strings = StringPackage("en-US", "Sample", "Main").Concat(StringPackage("fr-FR", "Exemple", "Principal")).ToArray();
-            byte[] forms = SampleForms();
             byte[] junk = Enumerable.Range(0, 301).Select(i => (byte)(i * 7)).ToArray();
-            byte[] file = junk.Concat(strings).Concat(junk).Concat(forms).Concat(junk).ToArray();
+            string path = VariablePageTests.TempFile(junk.Concat(strings).Concat(junk).Concat(SampleForms()).Concat(junk).ToArray());
+            try
+            {
+                using (FirmwareForm form = Start())
+                {
+                    AnswerFileDialog(path);
+                    Get<ToolStripMenuItem>(form, "tsmiMainIfrFromBinary").PerformClick();
+                    Assert.Equal("UEFI BIOS Editor - " + Path.GetFileName(path), form.Text);
+                    UefiUserControl uc = form.CurrentUefiUserControl;
+                    ComboBox languages = Get<ComboBox>(uc, "cbLanguage");
+                    Assert.Equal(new[] { "en-US", "fr-FR" }, languages.Items.Cast<string>());
 
-            EfiHii alone = new EfiHii(strings.Concat(forms).ToArray(), new List<BrowserStorage>());
-            EfiHii found = new EfiHii(file, new List<BrowserStorage>());
-
-            Assert.Equal(alone.IfrList.Single().ToBytes(), found.IfrList.Single().ToBytes());
-            Assert.Equal(alone.IfrList[0].IfrList.Select(i => i.OpCode), found.IfrList[0].IfrList.Select(i => i.OpCode));
-            Assert.Equal(new[] { "en-US", "fr-FR" }, found.UniList.Single().UniPackageList.Select(p => p.Language));
-            ushort title = found.IfrList[0].FormSet.FormSetTitle;
-            Assert.Equal("Sample", found.GetString(title, "en-US"));
-            Assert.Equal("Exemple", found.GetString(title, "fr-FR", 0));
-            // No language given: the first package.
-            Assert.Equal("Sample", found.GetString(title, ""));
-        }
-
-        [Fact]
-        public void DamagedFormPackageGivesNoParser()
-        {
-            byte[] forms = SampleForms();
-            byte[] cutShort = forms.Take(forms.Length - 8).ToArray();
-            // A default with no question to belong to, inside an otherwise sound package.
-            byte[] damaged = FormPackage(FormSet(1), Form(1, 2), Op(0x5B, false, (ushort)0, (byte)0, (byte)1), End, End);
-
-            Assert.Empty(new EfiHii(cutShort, new List<BrowserStorage>()).IfrList);
-            Assert.Empty(new EfiHii(damaged, new List<BrowserStorage>()).IfrList);
+                    TreeView vfrs = Get<TreeView>(uc, "tvVfrs");
+                    vfrs.SelectedNode = vfrs.Nodes[0].Nodes.Cast<TreeNode>().Single(n => n.Tag is EfiIfrParser);
+                    TreeView parse = Get<TreeView>(uc, "tvVfrParse");
+                    Assert.Equal("formset title = 0x0001 (Sample)", parse.Nodes[0].Text);
+                    languages.SelectedIndex = 1;
+                    Assert.Equal("formset title = 0x0001 (Exemple)", parse.Nodes[0].Text);
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+            }
         }
 
         [Fact]

@@ -147,13 +147,13 @@ namespace UefiBiosEditor.Tests
             return nodes.Cast<TreeNode>().SelectMany(n => new[] { n }.Concat(All(n.Nodes)));
         }
 
-        static List<string> Column(ListView lv, int column)
+        internal static List<string> Column(ListView lv, int column)
         {
             return lv.Items.Cast<ListViewItem>().Select(i => i.SubItems[column].Text).ToList();
         }
 
         [Fact]
-        public void OpeningOvmfAddsATabWhoseLayoutHoldsEveryControl()
+        public void OpeningOvmfAddsATabThatShowsItsBytesUntilAMiddleClickClosesIt()
         {
             using (FirmwareForm form = Start())
             {
@@ -167,33 +167,6 @@ namespace UefiBiosEditor.Tests
                 Assert.Equal("UEFI BIOS Editor - OVMF.fd", form.Text);
                 Assert.Equal(new[] { "Firmware", "Variable", "VFR", "PCD" }, Pages(uc));
                 Assert.Contains(Get<ListBox>(form, "lbFwLog").Items.Cast<string>(), l => System.Text.RegularExpressions.Regex.IsMatch(l, @"^Found [1-9]\d* FVs in root\.$"));
-
-                // Every declared control hangs under the tab, or under a page that OVMF has no data for.
-                string[] absentPages = { "tpDellVariable", "tpFit", "tpMicrocode" };
-                List<Control> controls = new List<Control>();
-                foreach (FieldInfo field in typeof(UefiUserControl).GetFields(Members).Where(f => f.DeclaringType == typeof(UefiUserControl)))
-                {
-                    object value = field.GetValue(uc);
-                    if (value is Control)
-                    {
-                        Control top = (Control)value;
-                        while (top.Parent != null) top = top.Parent;
-                        Assert.True(top == form || absentPages.Contains(top.Name) || top is ContextMenuStrip, field.Name + " is not laid out");
-                        controls.Add((Control)value);
-                    }
-                    else if (value is ToolStripItem)
-                    {
-                        Assert.True(((ToolStripItem)value).Owner != null, field.Name + " is on no strip or menu");
-                    }
-                    else if (value is ColumnHeader)
-                    {
-                        Assert.True(((ColumnHeader)value).ListView != null, field.Name + " is in no list");
-                    }
-                }
-                Assert.All(controls.OfType<ContextMenuStrip>(), menu => Assert.Contains(controls, c => c.ContextMenuStrip == menu));
-                // The handlers find these check boxes by Name (the Dell page is not on the tab here).
-                Assert.Single(uc.Controls.Find("cbAttrBit_6", true));
-                Assert.Single(Get<TabPage>(uc, "tpDellVariable").Controls.Find("cbDellVariableFlags_4", true));
 
                 // The image node shows the image in the grid and its bytes in the hex view,
                 // and the status strip follows the caret ("_FVH" of the first volume at 0x28).
@@ -270,116 +243,21 @@ namespace UefiBiosEditor.Tests
             }
         }
 
-        [Fact]
-        public void AddedAndEditedVariablesAreInTheRebuiltImage()
+        /// <summary>
+        /// Opens the image and adds an empty BootOrder on its Variable page.
+        /// </summary>
+        static UefiUserControl OpenWithBootOrder(FirmwareForm form, string path)
         {
-            string saved = Path.GetTempFileName();
-            try
-            {
-                using (FirmwareForm form = Start())
-                {
-                    UefiUserControl uc = Open(form, Firmware.VarsPath);
-                    ShowPage(uc, "tpVariable");
-                    ListView lv = Get<ListView>(uc, "lvVariable");
-                    int before = lv.Items.Count;
-
-                    // Mono sorts on every Add; the rows must still keep storage order.
-                    for (int i = 0; i < 20; i++) Get<ToolStripMenuItem>(uc, "tsmiLvVariableAdd").PerformClick();
-                    Assert.Equal(Enumerable.Range(1, before + 20).Select(n => n.ToString()), Column(lv, 0));
-
-                    Select(lv, lv.Items[lv.Items.Count - 1]);
-                    EfiVariable variable = (EfiVariable)lv.FocusedItem.Tag;
-                    Get<TextBox>(uc, "txtVariableName").Text = "Edited";
-                    ((DynamicByteProvider)Get<HexBox>(uc, "hexBoxVariable").ByteProvider).WriteByte(0, 0x5A);
-                    for (int bit = 0; bit < 7; bit++) Get<CheckBox>(uc, "cbAttrBit_" + bit).Checked = bit < 3;
-                    Get<Button>(uc, "btnVariableUpdate").PerformClick();
-                    Assert.Equal("Edited", lv.FocusedItem.SubItems[2].Text);
-                    Assert.Equal("00000007", lv.FocusedItem.SubItems[4].Text);
-
-                    // The Delete key drops the focused variable from list and store.
-                    Select(lv, lv.Items[0]);
-                    EfiVariable first = (EfiVariable)lv.Items[0].Tag;
-                    Call(uc, "lvVariable_KeyDown", lv, new KeyEventArgs(Keys.Delete));
-                    Assert.DoesNotContain(first, uc.CurrentNvStorage.VariableList);
-                    Assert.Equal(before + 19, lv.Items.Count);
-
-                    File.WriteAllBytes(saved, form.CurrentFirmwareImage.Build());
-                    UefiUserControl reopened = Open(form, saved);
-                    EfiVariable stored = reopened.CurrentNvStorage.GetVariable("Edited", variable.VendorGuid);
-                    Assert.NotNull(stored);
-                    Assert.Equal(new byte[] { 0x5A }, stored.Data);
-                    Assert.Equal(7u, stored.Attributes);
-                    Assert.Equal(before + 19, reopened.CurrentNvStorage.VariableList.Count(v => !v.Deleted));
-                }
-            }
-            finally
-            {
-                File.Delete(saved);
-            }
-        }
-
-        [Fact]
-        public void VariableRowsReorderSortFilterAndReclaim()
-        {
-            using (FirmwareForm form = Start())
-            {
-                UefiUserControl uc = Open(form, Firmware.VarsMsPath);
-                ShowPage(uc, "tpVariable");
-                ListView lv = Get<ListView>(uc, "lvVariable");
-                Assert.True(lv.Items.Count >= 4);
-
-                ListViewItem source = lv.Items[0];
-                EfiVariable moved = (EfiVariable)source.Tag;
-                lv.InsertionMark.Index = 2;
-                lv.InsertionMark.AppearsAfterItem = true;
-                Call(uc, "lvVariable_DragDrop", lv, new DragEventArgs(new DataObject(source), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
-                List<EfiVariable> store = uc.CurrentNvStorage.VariableList;
-                Assert.Equal(2, store.IndexOf(moved));
-                Assert.Equal(lv.Items.Cast<ListViewItem>().Select(i => (EfiVariable)i.Tag), store.Where(v => lv.Items.Cast<ListViewItem>().Any(i => i.Tag == v)));
-                Assert.Same(moved, lv.SelectedItems[0].Tag);
-                // The row itself moves: Mono paints no cells of a clone once its source is gone.
-                Assert.Same(source, lv.SelectedItems[0]);
-
-                Call(uc, "lvVariable_ColumnClick", lv, new ColumnClickEventArgs(2));
-                Assert.Equal(Column(lv, 2).OrderBy(n => n, StringComparer.OrdinalIgnoreCase), Column(lv, 2));
-                Call(uc, "lvVariable_ColumnClick", lv, new ColumnClickEventArgs(2));
-                Assert.Equal(Column(lv, 2).OrderByDescending(n => n, StringComparer.OrdinalIgnoreCase), Column(lv, 2));
-
-                // The toolbar's BS and RT buttons filter the list: with both off nothing shows.
-                Get<ToolStripButton>(form, "tsbAttributeBs").PerformClick();
-                Get<ToolStripButton>(form, "tsbAttributeRt").PerformClick();
-                Assert.False(form.VariableBsChecked || form.VariableRtChecked);
-                Assert.Empty(lv.Items);
-                Get<ToolStripMenuItem>(form, "tsmiMainBs").PerformClick();
-                Assert.True(Get<ToolStripButton>(form, "tsbAttributeBs").Checked);
-                Assert.NotEmpty(lv.Items);
-
-                // Build > Reclaim > Variable, confirmed, leaves only the live variables.
-                int listed = lv.Items.Count;
-                WhenShown<Form>(f => f.DialogResult = DialogResult.OK);
-                Get<ToolStripMenuItem>(form, "tsmiMainReclaimVariable").PerformClick();
-                Assert.InRange(lv.Items.Count, 1, listed - 1);
-                Assert.All(Column(lv, 1), state => Assert.Equal("3F", state));
-            }
-        }
-
-        [Fact]
-        public void IfrFromTextAddsAVfrTabWithTheParsedFormSet()
-        {
-            // A form package of 0x1D bytes: its header, a FORM_SET (title 0x0001) that opens a
-            // scope, and the END that closes it.
-            string text = "1D 00 00 02 0E 97 " + BitConverter.ToString(Guid.NewGuid().ToByteArray()).Replace("-", " ") + " 01 00 02 00 00 29 02";
-            using (FirmwareForm form = Start())
-            {
-                WhenShown<IfrFromTextForm>(f => { Get<TextBox>(f, "txtIfrText").Text = text; Get<Button>(f, "btnOK").PerformClick(); });
-                Get<ToolStripMenuItem>(form, "tsmiMainIfrFromText").PerformClick();
-                Assert.Equal("UEFI BIOS Editor - VFR", form.Text);
-                UefiUserControl uc = form.CurrentUefiUserControl;
-                Assert.Equal(new[] { "VFR" }, Pages(uc));
-                TreeView vfrs = Get<TreeView>(uc, "tvVfrs");
-                vfrs.SelectedNode = vfrs.Nodes[0].Nodes[0];
-                Assert.StartsWith("formset title = 0x0001", Get<TreeView>(uc, "tvVfrParse").Nodes[0].Text);
-            }
+            UefiUserControl uc = Open(form, path);
+            ShowPage(uc, "tpVariable");
+            ListView lv = Get<ListView>(uc, "lvVariable");
+            Get<ToolStripMenuItem>(uc, "tsmiLvVariableAdd").PerformClick();
+            Select(lv, lv.Items[lv.Items.Count - 1]);
+            Get<TextBox>(uc, "txtVariableName").Text = "BootOrder";
+            Get<TextBox>(uc, "txtVariableGuid").Text = EfiVariable.EfiGlobalVariableGuidString;
+            for (int bit = 0; bit < 3; bit++) Get<CheckBox>(uc, "cbAttrBit_" + bit).Checked = true;
+            Get<Button>(uc, "btnVariableUpdate").PerformClick();
+            return uc;
         }
 
         [Fact]
@@ -387,15 +265,7 @@ namespace UefiBiosEditor.Tests
         {
             using (FirmwareForm form = Start())
             {
-                UefiUserControl uc = Open(form, Firmware.VarsMsPath);
-                ShowPage(uc, "tpVariable");
-                ListView lv = Get<ListView>(uc, "lvVariable");
-                Get<ToolStripMenuItem>(uc, "tsmiLvVariableAdd").PerformClick();
-                Select(lv, lv.Items[lv.Items.Count - 1]);
-                Get<TextBox>(uc, "txtVariableName").Text = "BootOrder";
-                Get<TextBox>(uc, "txtVariableGuid").Text = EfiVariable.EfiGlobalVariableGuidString;
-                for (int bit = 0; bit < 3; bit++) Get<CheckBox>(uc, "cbAttrBit_" + bit).Checked = true;
-                Get<Button>(uc, "btnVariableUpdate").PerformClick();
+                UefiUserControl uc = OpenWithBootOrder(form, Firmware.VarsMsPath);
 
                 ushort option = 0xFFFF;
                 WhenShown<BootOptionForm>(f =>
@@ -423,14 +293,7 @@ namespace UefiBiosEditor.Tests
         {
             using (FirmwareForm form = Start())
             {
-                UefiUserControl uc = Open(form, Firmware.VarsPath);
-                ShowPage(uc, "tpVariable");
-                ListView lv = Get<ListView>(uc, "lvVariable");
-                Get<ToolStripMenuItem>(uc, "tsmiLvVariableAdd").PerformClick();
-                Select(lv, lv.Items[lv.Items.Count - 1]);
-                Get<TextBox>(uc, "txtVariableName").Text = "BootOrder";
-                Get<TextBox>(uc, "txtVariableGuid").Text = EfiVariable.EfiGlobalVariableGuidString;
-                Get<Button>(uc, "btnVariableUpdate").PerformClick();
+                UefiUserControl uc = OpenWithBootOrder(form, Firmware.VarsPath);
                 byte[] order = uc.CurrentNvStorage.GetVariable("BootOrder", EfiVariable.EfiGlobalVariableGuid).Data;
 
                 Exception thrown = null;

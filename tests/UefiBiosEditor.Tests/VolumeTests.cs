@@ -1,13 +1,16 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text;
 using Uefi;
 using Xunit;
 
 namespace UefiBiosEditor.Tests
 {
     /// <summary>
-    /// The volume, file, section and variable layer on Debian's OVMF images.
+    /// The volume, file, section and variable layer on Debian's OVMF images and on an NVAR store
+    /// and a signed section that the tests build.
     /// </summary>
     public class VolumeTests
     {
@@ -66,21 +69,80 @@ namespace UefiBiosEditor.Tests
             Assert.Equal(0xFE0UL, store.FaultTolerant.WorkingBlockHeader.WriteQueueSize);
         }
 
-        [Fact]
-        public void ChangedVariableDataSurvivesStoreBuildAndReparse()
+        static readonly Guid Inline = new Guid("11111111-2222-3333-4444-555555555555");
+        static readonly Guid Stored = new Guid("66666666-7777-8888-9999-AAAAAAAAAAAA");
+
+        /// <summary>
+        /// One NVAR variable: signature, size, next (none), flags, then GUID or GUID index, ASCII
+        /// name, data and, with flag 0x10, an extended header whose last two bytes give its size.
+        /// </summary>
+        internal static byte[] Nvar(byte flags, string name, byte[] data, byte[] ext)
         {
-            byte[] image = Firmware.Read(Firmware.VarsMsPath);
-            SystemNvDataFv store = RootVolumes(image).Single().NvStorage;
-            EfiVariable db = store.VariableList.First(v => v.Name == "db" && !v.Deleted);
-            byte[] data = db.Data;
-            data[data.Length - 1] ^= 0x5A;
-            db.Data = data;
+            MemoryStream body = new MemoryStream();
+            if ((flags & 0x04) != 0) body.Write(Inline.ToByteArray(), 0, 16); else body.WriteByte(0);
+            byte[] nameBytes = Encoding.ASCII.GetBytes(name + "\0");
+            body.Write(nameBytes, 0, nameBytes.Length);
+            body.Write(data, 0, data.Length);
+            body.Write(ext, 0, ext.Length);
+            int size = 10 + (int)body.Length;
+            List<byte> nvar = new List<byte>(Encoding.ASCII.GetBytes("NVAR"));
+            nvar.AddRange(BitConverter.GetBytes((ushort)size));
+            nvar.AddRange(new byte[] { 0xFF, 0xFF, 0xFF, flags });
+            nvar.AddRange(body.ToArray());
+            return nvar.ToArray();
+        }
 
-            store.Build();
+        internal static byte[] NvarStore()
+        {
+            byte[] store = Firmware.Erased(0x200);
+            byte[] vars = Nvar(0x86, "Inline", new byte[] { 1, 2 }, new byte[0])
+                .Concat(Nvar(0x96, "Ext", new byte[] { 3 }, new byte[] { 0x00, 3, 0 }))
+                .Concat(Nvar(0x82, "Indexed", new byte[] { 4 }, new byte[0])).ToArray();
+            Array.Copy(vars, store, vars.Length);
+            Array.Copy(Stored.ToByteArray(), 0, store, store.Length - 16, 16);
+            return store;
+        }
 
-            SystemNvDataFv again = RootVolumes(image).Single().NvStorage;
-            Assert.Equal(data, again.VariableList.First(v => v.Name == "db" && !v.Deleted).Data);
-            Assert.Equal(store.VariableList.Count, again.VariableList.Count);
+        [Fact]
+        public void NvarStoreKeepsInlineGuidsAndThreeByteExtHeadersThroughBuild()
+        {
+            byte[] image = NvarStore();
+            NvarStorage storage = new NvarStorage(image, 0, image.Length);
+            Assert.Equal(new[] { "Inline", "Ext", "Indexed" }, storage.VariableList.Select(v => v.Name));
+            Assert.Equal(new[] { Inline, Inline, Stored }, storage.VariableList.Select(v => v.VendorGuid));
+
+            storage.Build();
+
+            NvarStorage again = new NvarStorage(image, 0, image.Length);
+            Assert.Equal(new[] { "Inline", "Ext", "Indexed" }, again.VariableList.Select(v => v.Name));
+            Assert.Equal(new[] { Inline, Inline, Stored }, again.VariableList.Select(v => v.VendorGuid));
+        }
+
+        [Fact]
+        public void SignedSectionCertificateCoversItsWholeLength()
+        {
+            // A GUID-defined section signed with a WIN_CERTIFICATE_UEFI_GUID of an RSA2048/SHA256
+            // block (24 + 528 bytes), followed by a raw section.
+            const int certLength = 24 + 528;
+            List<byte> data = new List<byte>();
+            data.AddRange(BitConverter.GetBytes((uint)certLength));
+            data.AddRange(BitConverter.GetBytes((ushort)0x200));
+            data.AddRange(BitConverter.GetBytes((ushort)0x0EF1));
+            data.AddRange(WinCertificateUefiGuid.gEfiCertTypeRsa2048Sha256Guid.ToByteArray());
+            data.AddRange(Enumerable.Range(0, 528).Select(i => (byte)i));
+            data.AddRange(new byte[] { 8, 0, 0, EfiSection.EFI_SECTION_RAW, 1, 2, 3, 4 });
+            List<byte> section = new List<byte>();
+            int size = 24 + data.Count;
+            section.AddRange(new byte[] { (byte)size, (byte)(size >> 8), (byte)(size >> 16), EfiSection.EFI_SECTION_GUID_DEFINED });
+            section.AddRange(EfiSectionGuidDefined.EfiFirmwareContentsSignedGuid.ToByteArray());
+            section.AddRange(BitConverter.GetBytes((ushort)24));
+            section.AddRange(BitConverter.GetBytes((ushort)0x01));
+            section.AddRange(data);
+
+            EfiSectionGuidDefined signed = (EfiSectionGuidDefined)EfiSection.ParseSection(section.ToArray(), 0, section.Count).Single();
+
+            Assert.Equal(certLength, signed.WinCertUefiGuid.ToBytes().Length);
+            Assert.Equal(EfiSection.EFI_SECTION_RAW, (byte)signed.Sections.Single().ToBytes()[3]);
         }
     }
 }
