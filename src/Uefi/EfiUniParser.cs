@@ -193,8 +193,8 @@ namespace Uefi
                 var package = new EfiUniPackage(lang);
                 UniPackageList.Add(package);
 
-                // String numbers start at 1 and advance once per single UCS-2 string and by the
-                // skip count of each skip block.
+                // String numbers start at 1 and advance once per string, a duplicate included, and
+                // by the skip count of each skip block.
                 int tmp = 1;
                 // Blocks start HdrSize bytes past the package start, after the variable-length
                 // language name.
@@ -224,6 +224,7 @@ namespace Uefi
                             // fixed size already counted that first byte.
                             text = CommonMethod.AsciiGetString(mUniBinary, offset2 - 1);
                             offset2 += text.Length;
+                            tmp++;
                             stringBlock.BlockType = BlockTypeAt(offset2);
                             break;
 
@@ -238,6 +239,7 @@ namespace Uefi
                             offset2 += fixedLen;
                             text = CommonMethod.AsciiGetString(mUniBinary, offset2 - 1);
                             offset2 += text.Length;
+                            tmp++;
                             stringBlock.BlockType = BlockTypeAt(offset2);
                             break;
 
@@ -250,9 +252,9 @@ namespace Uefi
                             }
                             EFI_HII_SIBT_STRINGS_SCSU_BLOCK scsus= CommonMethod.ConvertDataToStructure<EFI_HII_SIBT_STRINGS_SCSU_BLOCK>(mUniBinary, offset2);
                             offset2 += fixedLen;
-                            // Strings after the first would advance the id counter in the
-                            // firmware's numbering, but here only the bytes are skipped and tmp is
-                            // left unchanged.
+                            // Each string takes the next number. The step covers its terminator, so
+                            // the next string is read from its first byte; past the last one the
+                            // step back undoes the first byte that the fixed size already counted.
                             for (int i = 0; i < scsus.StringCount; i++)
                             {
                                     if (!HasBytes(offset2 - 1, 1))
@@ -260,8 +262,10 @@ namespace Uefi
                                         break;
                                     }
                                     text = CommonMethod.AsciiGetString(mUniBinary, offset2 - 1);
-                                    offset2 += text.Length;
+                                    offset2 += text.Length + 1;
+                                    tmp++;
                             }
+                            offset2 -= 1;
                             stringBlock.BlockType = BlockTypeAt(offset2);
                             break;
 
@@ -281,8 +285,10 @@ namespace Uefi
                                     break;
                                 }
                                 text = CommonMethod.AsciiGetString(mUniBinary, offset2 - 1);
-                                offset2 += text.Length;
+                                offset2 += text.Length + 1;
+                                tmp++;
                             }
+                            offset2 -= 1;
                             stringBlock.BlockType = BlockTypeAt(offset2);
                             break;
 
@@ -302,7 +308,7 @@ namespace Uefi
                             text = CommonMethod.UnicodeGetString(mUniBinary, offset2 - 2);
                             offset2 += (text.Length * 2);
                             // tmp++ gives this string the current number and moves on to the next.
-                            // Other string block types are skipped without being numbered.
+                            // Other string block types are numbered but not recorded.
                             var block = new EfiUniStringBlock(
                                             (HiiBlockType)stringBlock.BlockType,
                                             tmp++,
@@ -323,8 +329,9 @@ namespace Uefi
                             offset2 += fixedLen;
                             text = CommonMethod.UnicodeGetString(mUniBinary, offset2 - 2);
                             // Font-tagged strings are stepped over but not recorded, so they are
-                            // not reachable through GetString.
+                            // not reachable through GetString; they still take their number.
                             offset2 += (text.Length * 2);
+                            tmp++;
                             stringBlock.BlockType = BlockTypeAt(offset2);
                             break;
 
@@ -337,6 +344,7 @@ namespace Uefi
                             }
                             EFI_HII_SIBT_STRINGS_UCS2_BLOCK ucss = CommonMethod.ConvertDataToStructure<EFI_HII_SIBT_STRINGS_UCS2_BLOCK>(mUniBinary, offset2);
                             offset2 += fixedLen;
+                            // As with several SCSU strings, with two-byte characters.
                             for (int i = 0; i < ucss.StringCount; i++)
                             {
                                     if (!HasBytes(offset2 - 2, 2))
@@ -344,8 +352,10 @@ namespace Uefi
                                         break;
                                     }
                                     text = CommonMethod.UnicodeGetString(mUniBinary, offset2 - 2);
-                                    offset2 += (text.Length * 2);
+                                    offset2 += (text.Length + 1) * 2;
+                                    tmp++;
                             }
+                            offset2 -= 2;
                             stringBlock.BlockType = BlockTypeAt(offset2);
                             break;
 
@@ -365,8 +375,10 @@ namespace Uefi
                                     break;
                                 }
                                 text = CommonMethod.UnicodeGetString(mUniBinary, offset2 - 2);
-                                offset2 += (text.Length * 2);
+                                offset2 += (text.Length + 1) * 2;
+                                tmp++;
                             }
+                            offset2 -= 2;
                             stringBlock.BlockType = BlockTypeAt(offset2);
                             break;
 
@@ -379,6 +391,7 @@ namespace Uefi
                             }
                             EFI_HII_SIBT_DUPLICATE_BLOCK dub = CommonMethod.ConvertDataToStructure<EFI_HII_SIBT_DUPLICATE_BLOCK>(mUniBinary, offset2);
                             offset2 += fixedLen;
+                            tmp++;
                             stringBlock.BlockType = BlockTypeAt(offset2);
                             break;
 
@@ -590,6 +603,9 @@ namespace Uefi
         /// </summary>
         public override string ToString()
         {
+            // The parameterless constructor leaves UniPackageList null.
+            if (UniPackageList == null) return string.Empty;
+
             IDictionary<int, List<StringLanguage>> stringList = new Dictionary<int, List<StringLanguage>>();
             foreach (var package in UniPackageList)
             {

@@ -49,16 +49,29 @@ namespace UefiBiosEditor.Tests
 
         static byte[] FormPackage(params byte[][] ops) { return Package(0x02, ops); }
 
+        static byte[] Ucs2(string s) { return Encoding.Unicode.GetBytes(s + "\0"); }
+
         /// <summary>
-        /// A strings package: ids count from 1 in the order given.
+        /// A one-byte numeric question whose standard default is the value of the given expression.
         /// </summary>
-        static byte[] StringPackage(string lang, params string[] strings)
+        static byte[] NumericWithDefault(ushort id, ushort varStoreId, ushort varOffset, params byte[][] expression)
+        {
+            return Op(0x07, true, Question(id, varStoreId, varOffset).Concat(new object[] { (byte)0, (byte)0, (byte)200, (byte)1 }).ToArray())
+                .Concat(Op(0x5B, true, (ushort)0, (byte)0)).Concat(Op(0x5A, true)).Concat(expression.SelectMany(o => o))
+                .Concat(End).Concat(End).Concat(End).ToArray();
+        }
+
+        /// <summary>
+        /// A strings package: ids count from 1 in the order given; a string is a UCS-2 block, bytes
+        /// are a block as they stand.
+        /// </summary>
+        static byte[] StringPackage(string lang, params object[] strings)
         {
             uint hdrSize = (uint)(46 + lang.Length + 1);
             var parts = new List<byte[]> { BitConverter.GetBytes(hdrSize), BitConverter.GetBytes(hdrSize), new byte[34], Encoding.ASCII.GetBytes(lang + "\0") };
-            foreach (string s in strings)
+            foreach (object s in strings)
             {
-                parts.Add(new byte[] { 0x14 }.Concat(Encoding.Unicode.GetBytes(s + "\0")).ToArray());
+                parts.Add(s as byte[] ?? new byte[] { 0x14 }.Concat(Ucs2((string)s)).ToArray());
             }
             parts.Add(new byte[] { 0x00 });
             return Package(0x04, parts.ToArray());
@@ -175,7 +188,11 @@ namespace UefiBiosEditor.Tests
         [Fact]
         public void IfrFromBinaryAddsATabNamedAfterTheFileWithTheFormsAndLanguagesInIt()
         {
-            byte[] strings = StringPackage("en-US", "Sample", "Main").Concat(StringPackage("fr-FR", "Exemple", "Principal")).ToArray();
+            // After Main: a font string (3), two UCS-2 (4, 5) and two SCSU strings (6, 7), one SCSU
+            // string (8) and a duplicate (9), then Last (10).
+            byte[] strings = StringPackage("en-US", "Sample", "Main", new byte[] { 0x15, 0 }.Concat(Ucs2("Bold")).ToArray(),
+                new byte[] { 0x16, 2, 0 }.Concat(Ucs2("a")).Concat(Ucs2("b")).ToArray(), new byte[] { 0x12, 2, 0, 0x63, 0, 0x64, 0 },
+                new byte[] { 0x10, 0x65, 0 }, new byte[] { 0x20, 1, 0 }, "Last").Concat(StringPackage("fr-FR", "Exemple", "Principal")).ToArray();
             byte[] junk = Enumerable.Range(0, 301).Select(i => (byte)(i * 7)).ToArray();
             string path = VariablePageTests.TempFile(junk.Concat(strings).Concat(junk).Concat(SampleForms()).Concat(junk).ToArray());
             try
@@ -195,6 +212,7 @@ namespace UefiBiosEditor.Tests
                     Assert.Equal("formset title = 0x0001 (Sample)", parse.Nodes[0].Text);
                     languages.SelectedIndex = 1;
                     Assert.Equal("formset title = 0x0001 (Exemple)", parse.Nodes[0].Text);
+                    Assert.Equal("Last", ((EfiHii)vfrs.Nodes[0].Tag).GetString(10, "en-US"));
                 }
             }
             finally
