@@ -1313,8 +1313,6 @@ namespace Uefi
                             parentOpCode = scopes.Pop();
                             scopes.Push(parentOpCode);
 
-                            curForm.Locked = true;
-
                             switch (parentOpCode)
                             {
                                 case (byte)OpCode.EFI_IFR_FORM_OP:
@@ -1789,7 +1787,7 @@ namespace Uefi
                     }
                 }
 
-                if (storage.Name == name)
+                if (storage.Type == type && storage.Guid == guid && storage.Name == name)
                 {
                     if (type == BrowserStorage.HiiVarstoreType.EFI_HII_VARSTORE_EFI_VARIABLE ||
                         type == BrowserStorage.HiiVarstoreType.EFI_HII_VARSTORE_EFI_VARIABLE_BUFFER)
@@ -2041,7 +2039,7 @@ namespace Uefi
                         {
                             return;
                         }
-                        val = ref1.HiiValue;
+                        val = question.HiiValue;
                         break;
 
                     case (byte)OpCode.EFI_IFR_THIS_OP:
@@ -2051,7 +2049,7 @@ namespace Uefi
                         {
                             return;
                         }
-                        val = ifrThis.HiiValue;
+                        val = question.HiiValue;
                         break;
 
                     case (byte)OpCode.EFI_IFR_SECURITY_OP:
@@ -2071,7 +2069,7 @@ namespace Uefi
                                 case BrowserStorage.HiiVarstoreType.EFI_HII_VARSTORE_BUFFER:
                                 case BrowserStorage.HiiVarstoreType.EFI_HII_VARSTORE_EFI_VARIABLE_BUFFER:
                                     val.Type = ((IfrGet)ifrOpCode).VarStoreType;
-                                    Array.Copy(val.Value, 0, ((IfrGet)ifrOpCode).VarStorage.BrowserStorage.EditBuffer, ((IfrGet)ifrOpCode).VarOffset, ((IfrGet)ifrOpCode).ValueWidth);
+                                    Array.Copy(((IfrGet)ifrOpCode).VarStorage.BrowserStorage.EditBuffer, ((IfrGet)ifrOpCode).VarOffset, val.Value, 0, ((IfrGet)ifrOpCode).ValueWidth);
                                     break;
                                 case BrowserStorage.HiiVarstoreType.EFI_HII_VARSTORE_NAME_VALUE:
                                     break;
@@ -2271,6 +2269,21 @@ namespace Uefi
 
                     case (byte)OpCode.EFI_IFR_NOT_OP:
                     case (byte)OpCode.EFI_IFR_BITWISE_NOT_OP:
+                        if (mExpressionEvaluationStack.Count == 0)
+                        {
+                            // stack underflow
+                            return;
+                        }
+                        tempVal1 = mExpressionEvaluationStack.Pop();
+                        if (opCode == (byte)OpCode.EFI_IFR_NOT_OP)
+                        {
+                            val.Bool = !tempVal1.Bool;
+                        }
+                        else
+                        {
+                            val.Type = HiiValue.IfrType.EFI_IFR_TYPE_NUM_SIZE_64;
+                            val.U64 = ~tempVal1.U64;
+                        }
                         break;
 
                     case (byte)OpCode.EFI_IFR_CONDITIONAL_OP:
@@ -2287,15 +2300,16 @@ namespace Uefi
                         if (tempVal3.Type != HiiValue.IfrType.EFI_IFR_TYPE_BOOLEAN)
                         {
                             val.Type = HiiValue.IfrType.EFI_IFR_TYPE_UNDEFINED;
+                            break;
                         }
 
                         if (tempVal3.Bool)
                         {
-                            val = tempVal1;
+                            val = tempVal2;
                         }
                         else
                         {
-                            val = tempVal2;
+                            val = tempVal1;
                         }
                         break;
 
@@ -2332,11 +2346,11 @@ namespace Uefi
                         {
                             if (question.StorageWidth > def.ValueExpression.Result.Buffer.Length)
                             {
-                                Array.Copy(question.HiiValue.Buffer, def.ValueExpression.Result.Buffer, def.ValueExpression.Result.Buffer.Length);
+                                Array.Copy(def.ValueExpression.Result.Buffer, question.HiiValue.Buffer, def.ValueExpression.Result.Buffer.Length);
                             }
                             else
                             {
-                                Array.Copy(question.HiiValue.Buffer, def.ValueExpression.Result.Buffer, question.StorageWidth);
+                                Array.Copy(def.ValueExpression.Result.Buffer, question.HiiValue.Buffer, question.StorageWidth);
                             }
                         }
 

@@ -251,20 +251,28 @@ namespace UefiBiosEditor.Tests
         }
 
         [Fact]
-        public void DefaultsOfCheckboxAndOrderedList()
+        public void DefaultsOfCheckboxOrderedListAndValueExpressions()
         {
             var storageList = new List<BrowserStorage>();
-            EfiHii hii = new EfiHii(FormPackage(FormSet(1), VarStore(1, 8, "Setup"), Form(1, 2),
+            // A second store of the same name under another GUID.
+            EfiHii hii = new EfiHii(FormPackage(FormSet(1), VarStore(1, 8, "Setup"), Op(0x24, false, FormSetGuid, (ushort)2, (ushort)1, "Setup"), Form(1, 2),
                 Op(0x06, false, Question(0x10, 1, 1).Concat(new object[] { (byte)0x01 }).ToArray()),
                 Op(0x23, true, Question(0x11, 1, 4).Concat(new object[] { (byte)3, (byte)0 }).ToArray()),
                 Op(0x09, false, (ushort)4, (byte)0, (byte)0, (byte)1),
                 Op(0x09, false, (ushort)5, (byte)0, (byte)0, (byte)2),
                 Op(0x09, false, (ushort)6, (byte)0, (byte)0, (byte)3),
-                Op(0x09, false, (ushort)0, (byte)0x10, (byte)0x0B, new byte[] { 3, 1, 2 }),
-                End, End, End), storageList);
+                Op(0x09, false, (ushort)0, (byte)0x10, (byte)0x0B, new byte[] { 3, 1, 2 }), End,
+                // true ? 7 : 9, not false, the value of question 0x12, and 6 into the second store.
+                NumericWithDefault(0x12, 1, 0, Op(0x46, true), Op(0x42, false, (byte)7), Op(0x42, false, (byte)9), Op(0x50, false), End),
+                NumericWithDefault(0x13, 1, 2, Op(0x47, true), Op(0x17, false), End),
+                NumericWithDefault(0x14, 1, 3, Op(0x40, false, (ushort)0x12)),
+                NumericWithDefault(0x15, 2, 0, Op(0x42, false, (byte)6)),
+                End, End), storageList);
 
             EfiIfrParser ifr = Assert.Single(hii.IfrList);
-            Assert.Equal(1, storageList[0].Buffer[1]);
+            Assert.Equal(2, storageList.Count);
+            Assert.Equal(new byte[] { 7, 1, 1, 7 }, storageList[0].Buffer.Take(4));
+            Assert.Equal(6, storageList[1].Buffer[0]);
 
             var orderedList = (FormBrowserOrderedList)ifr.FormSet.FormList[0].StatementList[1];
             Assert.Equal(HiiValue.IfrType.EFI_IFR_TYPE_BUFFER, orderedList.HiiValue.Type);
