@@ -141,6 +141,12 @@ namespace UefiBiosEditor
             ListViewItem source = (ListViewItem)e.Data.GetData(typeof(ListViewItem));
             int sourceindex = lvVariable.Items.IndexOf(source);
 
+            // Dropped just before itself, the item stays where it is.
+            if (targetindex == sourceindex)
+            {
+                return;
+            }
+
             // Create Objects
             EfiVariable sourceVariable = (EfiVariable)source.Tag;
             EfiVariable nextVariable = null;
@@ -717,6 +723,12 @@ namespace UefiBiosEditor
             // Get drag&drop source
             ListViewItem source = (ListViewItem)e.Data.GetData(typeof(ListViewItem));
             int sourceindex = lvDellVariable.Items.IndexOf(source);
+
+            // Dropped just before itself, the item stays where it is.
+            if (targetindex == sourceindex)
+            {
+                return;
+            }
 
             // Create Objects
             DellVariable2.StorePosition sourceVariable = (DellVariable2.StorePosition)source.Tag;

@@ -258,6 +258,11 @@ namespace UefiBiosEditor.Tests
                     Call(uc, "lvDellVariable_DragDrop", lv, new DragEventArgs(new DataObject(source), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
                     Assert.Same(source, lv.SelectedItems[0]);
                     Assert.Equal(new[] { "20", "30", "31" }, Column(lv, 4));
+                    // Dropped just before itself, it stays where it is.
+                    lv.InsertionMark.Index = 2;
+                    lv.InsertionMark.AppearsAfterItem = false;
+                    Call(uc, "lvDellVariable_DragDrop", lv, new DragEventArgs(new DataObject(source), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                    Assert.Equal(new[] { "20", "30", "31" }, Column(lv, 4));
 
                     // Build > Reclaim > Dell Variable, confirmed, drops the deleted position.
                     WhenShown<Form>(f => f.DialogResult = DialogResult.OK);

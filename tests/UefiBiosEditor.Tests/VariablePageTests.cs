@@ -93,6 +93,11 @@ namespace UefiBiosEditor.Tests
                 Assert.Same(moved, lv.SelectedItems[0].Tag);
                 // The row itself moves: Mono paints no cells of a clone once its source is gone.
                 Assert.Same(source, lv.SelectedItems[0]);
+                // Dropped just before itself, the row stays where it is.
+                lv.InsertionMark.Index = 2;
+                lv.InsertionMark.AppearsAfterItem = false;
+                Call(uc, "lvVariable_DragDrop", lv, new DragEventArgs(new DataObject(source), 0, 0, 0, DragDropEffects.Move, DragDropEffects.Move));
+                Assert.Equal(2, store.IndexOf(moved));
 
                 Call(uc, "lvVariable_ColumnClick", lv, new ColumnClickEventArgs(2));
                 Assert.Equal(Column(lv, 2).OrderBy(n => n, StringComparer.OrdinalIgnoreCase), Column(lv, 2));
