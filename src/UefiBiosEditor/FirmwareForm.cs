@@ -500,9 +500,6 @@ namespace UefiBiosEditor
             br.Close();
             EfiFirmwareImage image = new EfiFirmwareImage(imageBuffer);
             image.FileName = fileName;
-            // The image is added to the list when parsing finishes. The list therefore follows
-            // completion order, not the order the files were opened or dropped.
-            FirmwareImageList.Add(image);
 
             TimeSpan doneTime = new TimeSpan(DateTime.Now.Ticks);
 
@@ -519,7 +516,17 @@ namespace UefiBiosEditor
         private void BackgroundWorker_RunWorkerCompleted(object sender,
                 System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
+            // A file that could not be read or parsed gives no result, only the error.
+            if (e.Error != null)
+            {
+                Log("Open failed: " + e.Error.Message);
+                return;
+            }
             var data = (BackgroundWorkerResult)e.Result;
+            // The image is added to the list here, on the UI thread, when parsing finishes. The
+            // list therefore follows completion order, not the order the files were opened or
+            // dropped.
+            FirmwareImageList.Add(data.Image);
 
             // Add a tab and show firmware Image.
             TabPage tabPage = new TabPage(data.Image.FileName);

@@ -189,6 +189,12 @@ namespace UefiBiosEditor.Tests
                 Call(form, "TabControl1_MouseClick", null, new MouseEventArgs(MouseButtons.Middle, 1, header.X + 5, header.Y + 5, 0));
                 Assert.Empty(form.FirmwareImageList);
                 Assert.False(Get<ToolStripMenuItem>(form, "tsmiMainSave").Enabled);
+
+                // A folder dropped with an image is reported in the log; the image still opens.
+                DataObject data = new DataObject(DataFormats.FileDrop, new[] { Path.GetTempPath(), Firmware.VarsPath });
+                Call(form, "FirmwareForm_DragDrop", form, new DragEventArgs(data, 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+                Pump(() => form.FirmwareImageList.Count == 1 && Get<ListBox>(form, "lbFwLog").Items.Cast<string>().Any(l => l.StartsWith("Open failed: ")));
+                Assert.Equal(1, Get<TabControl>(form, "tabControl1").TabCount);
             }
         }
 
