@@ -384,9 +384,8 @@ namespace UefiBiosEditor
       else if (e.Node.Tag.GetType() == typeof(Uefi.VariableStoreHeader))
       {
         // A VariableStoreHeader is expected under either a SystemNvDataFv node or a firmware
-        // volume node. The cast throws if the parent Tag is some other type. The reference check
-        // picks which store owns this header.
-        systemNvDataFv = (Uefi.SystemNvDataFv)e.Node.Parent.Tag;
+        // volume node. The reference check picks which store owns this header.
+        systemNvDataFv = e.Node.Parent.Tag as Uefi.SystemNvDataFv;
         if (systemNvDataFv != null && systemNvDataFv.VariableStoreHeader == e.Node.Tag)
         {
           nvStorage = systemNvDataFv;
@@ -404,14 +403,14 @@ namespace UefiBiosEditor
       }
       else if (e.Node.Tag.GetType() == typeof(Uefi.VariableStoreHeaderVss))
       {
-        systemNvDataFv = (Uefi.SystemNvDataFv)e.Node.Parent.Tag;
+        systemNvDataFv = e.Node.Parent.Tag as Uefi.SystemNvDataFv;
         if (systemNvDataFv != null && systemNvDataFv.VariableStoreHeaderVss == e.Node.Tag)
         {
           nvStorage = systemNvDataFv;
         }
         else
         {
-          systemNvDataFv = (Uefi.SystemNvDataFv)e.Node.Parent.Tag;
+          systemNvDataFv = ((Uefi.EfiFirmwareVolume)e.Node.Parent.Tag).NvStorage2;
           if (systemNvDataFv != null && systemNvDataFv.VariableStoreHeaderVss == e.Node.Tag)
           {
             nvStorage = systemNvDataFv;
