@@ -146,9 +146,15 @@ namespace UefiBiosEditor
                 bw = new BinaryWriter(saveFileDialog1.OpenFile());
                 // The saved file is the rebuilt image, not the bytes originally read, so reclaims
                 // and edits are included.
-                bw.Write(CurrentFirmwareImage.Build());
-                bw.Flush();
-                bw.Close();
+                try
+                {
+                    bw.Write(CurrentFirmwareImage.Build());
+                    bw.Flush();
+                }
+                finally
+                {
+                    bw.Close();
+                }
 
                 TimeSpan doneTime = new TimeSpan(DateTime.Now.Ticks);
                 Log("Save " + saveFileDialog1.FileName + ": "
@@ -441,6 +447,7 @@ namespace UefiBiosEditor
                         var uefiUserControl = (UefiUserControl)page.Controls[0];
                         FirmwareImageList.Remove(uefiUserControl.FirmwareImage);
                         this.tabControl1.TabPages.RemoveAt(i);
+                        page.Dispose();
                         break;
                     }
                 }

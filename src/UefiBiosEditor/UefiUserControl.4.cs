@@ -579,9 +579,15 @@ namespace UefiBiosEditor
             if (saveFileDialog1.ShowDialog() == DialogResult.OK)
             {
                 BinaryWriter writer = new BinaryWriter(saveFileDialog1.OpenFile());
-                writer.Write(binary.ToBytes());
-                writer.Flush();
-                writer.Close();
+                try
+                {
+                    writer.Write(binary.ToBytes());
+                    writer.Flush();
+                }
+                finally
+                {
+                    writer.Close();
+                }
             }
         }
 

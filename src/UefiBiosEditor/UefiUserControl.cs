@@ -543,9 +543,15 @@ namespace UefiBiosEditor
         TimeSpan s1 = new TimeSpan(DateTime.Now.Ticks);
         writer = new BinaryWriter(saveFileDialog1.OpenFile());
         // Build() is written, not ToBytes(), so the export is the rebuilt binary.
-        writer.Write(binary.Build());
-        writer.Flush();
-        writer.Close();
+        try
+        {
+          writer.Write(binary.Build());
+          writer.Flush();
+        }
+        finally
+        {
+          writer.Close();
+        }
         TimeSpan s2 = new TimeSpan(DateTime.Now.Ticks);
         FirmwareForm.Instance.Log("Export " + saveFileDialog1.FileName + ": " + (s2 - s1).TotalMilliseconds.ToString() + " ms.");
       }
