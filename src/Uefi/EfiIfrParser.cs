@@ -2552,7 +2552,7 @@ namespace Uefi
                         break;
 
                     case OpCode.EFI_IFR_QUESTION_REF1_OP:
-                        resultString = "ideqval 0x" + ((IfrQuestionRef1)curOpCode).QuestionId.ToString("X4");
+                        resultString = "questionref(0x" + ((IfrQuestionRef1)curOpCode).QuestionId.ToString("X4") + ")";
                         expressionStack.Push(resultString);
                         break;
 

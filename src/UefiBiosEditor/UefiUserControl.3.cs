@@ -335,9 +335,7 @@ namespace UefiBiosEditor
                         }
                         curNode.Text = "default " + ifrValue;
                         treeNode = curNode.Nodes.Add("defaultstore = " + qDefault.DefaultId.ToString());
-                        // DefaultId is cast to byte before formatting, so only its low eight bits
-                        // appear, padded to four hex digits. For example, 0x0101 becomes "0001".
-                        setVfrOutput.Append("default " + ifrValue + ", defaultstore = 0x" + ((byte)(qDefault.DefaultId)).ToString("X4") + ",");
+                        setVfrOutput.Append("default " + ifrValue + ", defaultstore = 0x" + ((ushort)qDefault.DefaultId).ToString("X4") + ",");
 
                         break;
                     case EfiIfrParser.OpCode.EFI_IFR_ONE_OF_OPTION_OP:
@@ -442,7 +440,7 @@ namespace UefiBiosEditor
                         curNode.Text = "stringref(STRING_TOKEN(" + EfiUniParser.STRING_TOKEN_PREFIX + "0x" + ((IfrStringRef1)efiIfr).StringId.ToString("X4") + "))";
                         break;
                     case EfiIfrParser.OpCode.EFI_IFR_QUESTION_REF1_OP:
-                        curNode.Text = "ideqval 0x" + ((IfrQuestionRef1)efiIfr).QuestionId.ToString("X4");
+                        curNode.Text = "questionref(0x" + ((IfrQuestionRef1)efiIfr).QuestionId.ToString("X4") + ")";
                         break;
                     case EfiIfrParser.OpCode.EFI_IFR_QUESTION_REF3_OP:
                         // The device path is a string id, shown as a token without resolved text.

@@ -353,17 +353,15 @@ namespace UefiBiosEditor
                                     continue;
                                 }
 
-                                // If a raw section holds any form or string offsets at all, the
-                                // PE32 is not parsed for this file. As a result, a raw section
-                                // that holds only one of the two kinds leaves the file with no
-                                // EfiHii.
+                                // If a raw section holds both form and string offsets, the raw
+                                // data was used above and the PE32 is not parsed for this file.
                                 bool skipPe32 = false;
                                 foreach (EfiSection fileSection in file.Sections)
                                 {
                                     if (fileSection.Type == EfiSection.SectionType.EFI_SECTION_RAW)
                                     {
                                         EfiSectionRaw rawSection = (EfiSectionRaw)fileSection;
-                                        if (rawSection.VfrOffsetList.Count > 0 || rawSection.UniOffsetList.Count > 0)
+                                        if (rawSection.VfrOffsetList.Count > 0 && rawSection.UniOffsetList.Count > 0)
                                         {
                                             skipPe32 = true;
                                             break;
@@ -415,7 +413,7 @@ namespace UefiBiosEditor
                             if (fileSection.Type == EfiSection.SectionType.EFI_SECTION_RAW)
                             {
                                 EfiSectionRaw rawSection = (EfiSectionRaw)fileSection;
-                                if (rawSection.VfrOffsetList.Count > 0 || rawSection.UniOffsetList.Count > 0)
+                                if (rawSection.VfrOffsetList.Count > 0 && rawSection.UniOffsetList.Count > 0)
                                 {
                                     skipPe32 = true;
                                     break;
