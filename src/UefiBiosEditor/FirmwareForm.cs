@@ -146,9 +146,15 @@ namespace UefiBiosEditor
                 bw = new BinaryWriter(saveFileDialog1.OpenFile());
                 // The saved file is the rebuilt image, not the bytes originally read, so reclaims
                 // and edits are included.
-                bw.Write(CurrentFirmwareImage.Build());
-                bw.Flush();
-                bw.Close();
+                try
+                {
+                    bw.Write(CurrentFirmwareImage.Build());
+                    bw.Flush();
+                }
+                finally
+                {
+                    bw.Close();
+                }
 
                 TimeSpan doneTime = new TimeSpan(DateTime.Now.Ticks);
                 Log("Save " + saveFileDialog1.FileName + ": "
@@ -441,6 +447,7 @@ namespace UefiBiosEditor
                         var uefiUserControl = (UefiUserControl)page.Controls[0];
                         FirmwareImageList.Remove(uefiUserControl.FirmwareImage);
                         this.tabControl1.TabPages.RemoveAt(i);
+                        page.Dispose();
                         break;
                     }
                 }
@@ -500,9 +507,6 @@ namespace UefiBiosEditor
             br.Close();
             EfiFirmwareImage image = new EfiFirmwareImage(imageBuffer);
             image.FileName = fileName;
-            // The image is added to the list when parsing finishes. The list therefore follows
-            // completion order, not the order the files were opened or dropped.
-            FirmwareImageList.Add(image);
 
             TimeSpan doneTime = new TimeSpan(DateTime.Now.Ticks);
 
@@ -519,7 +523,17 @@ namespace UefiBiosEditor
         private void BackgroundWorker_RunWorkerCompleted(object sender,
                 System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
+            // A file that could not be read or parsed gives no result, only the error.
+            if (e.Error != null)
+            {
+                Log("Open failed: " + e.Error.Message);
+                return;
+            }
             var data = (BackgroundWorkerResult)e.Result;
+            // The image is added to the list here, on the UI thread, when parsing finishes. The
+            // list therefore follows completion order, not the order the files were opened or
+            // dropped.
+            FirmwareImageList.Add(data.Image);
 
             // Add a tab and show firmware Image.
             TabPage tabPage = new TabPage(data.Image.FileName);
