@@ -3,11 +3,11 @@ namespace Uefi {
     using System.Runtime.InteropServices;
 
     /// <summary>
-    /// Laid out as declared: common header, then SubTypeGuid, then raw data.
+    /// 24-byte form on the extended header: common header, then SubTypeGuid, then raw data.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Pack = 1)]
     public struct EFI_FREEFORM_SUBTYPE_GUID_SECTION2 {
-        public EFI_COMMON_SECTION_HEADER    CommonHeader;
+        public EFI_COMMON_SECTION_HEADER2   CommonHeader;
         public Guid                         SubTypeGuid;
     }
 }
