@@ -154,10 +154,10 @@ namespace Uefi
             ProcessNvStorage();
 
             FaultTolerant = null;
-            // A fault tolerant working block is read only when the image holds bytes beyond the
-            // variable area. Its length is what is left of the volume after the header, the store
-            // header and the variable area.
-            if(mBinary.Length > mNvstorageOffset + mNvstorageLength)
+            // A fault tolerant working block is read only when the volume and the image hold bytes
+            // beyond the variable area. Its length is what is left of the volume after the header,
+            // the store header and the variable area.
+            if(Math.Min(mBinary.Length, mDataOffsetInBinary + mDataLengthInBinary) > mNvstorageOffset + mNvstorageLength)
             {
                 // The working block may start some blocks later (an event log area can sit in
                 // between): its signature is looked for block by block up to the volume end.
@@ -601,8 +601,11 @@ namespace Uefi
                 {
                     // A second store is tried right after the first one, at the first store's
                     // offset plus its declared size. It is kept only if it also has a GUID-signed
-                    // store header.
-                    mSysNvDataFv2 = new SystemNvDataFv(mHeader, mBinary, mSysNvDataFv.VariableStoreHeader.Offset + (int)mSysNvDataFv.VariableStoreHeader.Size);
+                    // store header. Its header's FvLength leaves out the first store's size, so its
+                    // area and working block end where the volume ends.
+                    EFI_FIRMWARE_VOLUME_HEADER fvh2 = mHeader;
+                    fvh2.FvLength -= mSysNvDataFv.VariableStoreHeader.Size;
+                    mSysNvDataFv2 = new SystemNvDataFv(fvh2, mBinary, mSysNvDataFv.VariableStoreHeader.Offset + (int)mSysNvDataFv.VariableStoreHeader.Size);
 
                     if(mSysNvDataFv2.VariableStoreHeader == null)
                     {
