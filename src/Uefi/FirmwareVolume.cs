@@ -513,13 +513,16 @@ namespace Uefi
         }
 
         /// <summary>
-        /// Rebuilds the parsed view from mHeader and mBinary. The store fields are cleared first,
-        /// so a call from Replace does not keep stores from earlier data.
+        /// Rebuilds the parsed view from mHeader and mBinary. The store, file and extension header
+        /// fields are cleared first, so a call from Replace does not keep them from earlier data.
         /// </summary>
         private void ProcessFirmwareVolume()
         {
             mSysNvDataFv = null;
             mSysNvDataFv2 = null;
+            mFirmwareFileList = null;
+            mExtHeader = null;
+            mExtEntry = null;
             if(mHeader.ExtHeaderOffset != 0)
             {
                 EFI_FIRMWARE_VOLUME_EXT_HEADER exth = CommonMethod.ConvertDataToStructure<EFI_FIRMWARE_VOLUME_EXT_HEADER>(mBinary, mDataOffsetInBinary + mHeader.ExtHeaderOffset);

@@ -49,6 +49,13 @@ namespace UefiBiosEditor.Tests
             Assert.Contains("PlatformDxe", names);
             Assert.Contains("PcdDxe", names);
             Assert.True(names.Count > 50);
+
+            // Replaced with a volume of an unknown file system, it lists no files and builds the new bytes.
+            byte[] data = Firmware.Volume(volumes[2].FvLength, 0, new byte[0]);
+            Guid.NewGuid().ToByteArray().CopyTo(data, 16);
+            volumes[2].Replace(data);
+            Assert.Empty(volumes[2].FirmwareFiles);
+            Assert.Equal(data, volumes[2].Build());
         }
 
         [Fact]
