@@ -747,9 +747,11 @@ namespace Uefi
 					{
 						if (v.Offset + v.Next == mNvstorageOffset + variableOffset)
 						{
-							variable.ParentVariable = v;
-							variable.ParentName = v.Name;
-							v.DataVariableList.Add(variable);
+							// A later update in the chain belongs to the chain's first variable too
+							NvramVariable parent = v.ParentVariable ?? v;
+							variable.ParentVariable = parent;
+							variable.ParentName = parent.Name;
+							parent.DataVariableList.Add(variable);
 							break;
 						}
 					}
@@ -887,9 +889,10 @@ namespace Uefi
 			foreach (NvramVariable var in VariableList)
 			{
 				byte[] varNvar = var.ToBytes();
-				if (length + varNvar.Length >= mNvstorageLength)
+				// Variables end before the GUID store at the region end; if they do not fit, nothing is built
+				if (length + varNvar.Length > mNvstorageLength - mGuidList.Count * Marshal.SizeOf(typeof(Guid)))
 				{
-					break;
+					throw new InvalidOperationException("The variables do not fit in the NVAR storage.");
 				}
 				Array.Copy(varNvar, 0, nvstorage, length, varNvar.Length);
 				length += varNvar.Length;

@@ -124,7 +124,7 @@ namespace UefiBiosEditor.Tests
         }
 
         [Fact]
-        public void NvarStoreKeepsInlineGuidsAndThreeByteExtHeadersThroughBuild()
+        public void NvarStoreKeepsItsGuidsThroughBuildAndReclaimTakesTheNewestData()
         {
             byte[] image = NvarStore();
             NvarStorage storage = new NvarStorage(image, 0, image.Length);
@@ -136,6 +136,25 @@ namespace UefiBiosEditor.Tests
             NvarStorage again = new NvarStorage(image, 0, image.Length);
             Assert.Equal(new[] { "Inline", "Ext", "Indexed" }, again.VariableList.Select(v => v.Name));
             Assert.Equal(new[] { Inline, Inline, Stored }, again.VariableList.Select(v => v.VendorGuid));
+
+            // Grown to end where the GUID store starts, the variables build; one byte more does not.
+            EfiVariable indexed = again.VariableList[2];
+            indexed.Data = new byte[indexed.Data.Length + image.Length - 16 - again.VariableList.Sum(v => v.VariableLength)];
+            again.Build();
+            Assert.Equal(new[] { Inline, Inline, Stored }, new NvarStorage(image, 0, image.Length).VariableList.Select(v => v.VendorGuid));
+            indexed.Data = new byte[indexed.Data.Length + 1];
+            Assert.Throws<InvalidOperationException>(() => again.Build());
+
+            // Updated twice (Chain, then data 2, then data 3), Chain reclaims the newest data.
+            byte[] chain = Nvar(0x83, "Chain", new byte[] { 1 }, new byte[0]);
+            chain[6] = (byte)chain.Length;
+            chain[7] = chain[8] = 0;
+            byte[] chained = chain.Concat(Firmware.Bytes(Encoding.ASCII.GetBytes("NVAR"), (ushort)11, (ushort)11, (byte)0, (byte)0x88, (byte)2))
+                .Concat(Firmware.Bytes(Encoding.ASCII.GetBytes("NVAR"), (ushort)11, (ushort)0xFFFF, (byte)0xFF, (byte)0x88, (byte)3))
+                .Concat(Firmware.Erased(0x40)).ToArray();
+            NvarStorage updated = new NvarStorage(chained, 0, chained.Length);
+            updated.Reclaim();
+            Assert.Equal(new byte[] { 3 }, updated.VariableList.Single().Data);
         }
 
         [Fact]
