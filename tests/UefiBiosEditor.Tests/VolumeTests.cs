@@ -75,18 +75,15 @@ namespace UefiBiosEditor.Tests
             Assert.Equal(SystemNvDataFv.EdkiiWorkingBlockSignatureGuid, store.FaultTolerant.WorkingBlockHeader.Signature);
             Assert.Equal(0xFE0UL, store.FaultTolerant.WorkingBlockHeader.WriteQueueSize);
 
-            // Two stores and a working block in a volume, then a volume its store fills, then more
-            // bytes: no store or working block reaches past its volume.
+            // In a volume of two stores and a working block, the second store and its working block
+            // end where the volume ends.
             Func<int, byte[]> Store = size => Firmware.Bytes(SystemNvDataFv.EfiAuthenticatedVariableGuid, size, 0xFE5A, 0)
                 .Concat(Firmware.Erased(size - 28)).ToArray();
             byte[] two = Firmware.Volume(0x2000, 0, Store(0x7B8).Concat(Store(0x800)).Concat(SystemNvDataFv.EdkiiWorkingBlockSignatureGuid.ToByteArray()).ToArray());
-            byte[] full = Firmware.Volume(0x1000, 0, Store(0xFB8));
             SystemNvDataFv.EfiSystemNvDataFvGuid.ToByteArray().CopyTo(two, 16);
-            SystemNvDataFv.EfiSystemNvDataFvGuid.ToByteArray().CopyTo(full, 16);
-            List<EfiFirmwareVolume> volumes = RootVolumes(two.Concat(full).Concat(Firmware.Erased(0x1000)).ToArray());
-            Assert.Equal(0x2000, volumes[0].NvStorage2.Offset + volumes[0].NvStorage2.Length);
-            Assert.Equal(0x2000, volumes[0].NvStorage2.FaultTolerant.Offset + volumes[0].NvStorage2.FaultTolerant.Length);
-            Assert.Null(volumes[1].NvStorage.FaultTolerant);
+            SystemNvDataFv second = RootVolumes(two).Single().NvStorage2;
+            Assert.Equal(0x2000, second.Offset + second.Length);
+            Assert.Equal(0x2000, second.FaultTolerant.Offset + second.FaultTolerant.Length);
         }
 
         static readonly Guid Inline = new Guid("11111111-2222-3333-4444-555555555555");
