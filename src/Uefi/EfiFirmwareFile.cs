@@ -336,6 +336,9 @@ namespace Uefi
             dataOffset += (int)GetFFsHeaderSize(mFileHeaders);
             size -= (int)GetFFsHeaderSize(mFileHeaders);
             mFvList = new List<EfiFirmwareVolume>();
+            mSectionList = null;
+            mIsVfrFile = false;
+            nvarStorage = null;
             if (Type == FileType.EFI_FV_FILETYPE_RAW)
             {
                 int fvOffset = 4096;
