@@ -33,12 +33,12 @@ namespace Uefi
                 headerSize = Marshal.SizeOf(mSectionHeaders.SectionHeader2);
                 stringSize = (int)GetSection2Size(mSectionHeaders.SectionHeader2) - headerSize;
             }
-            byte[] tmpStringBuffer = new byte[stringSize / 2 - 1];
+            byte[] tmpStringBuffer = new byte[(stringSize / 2 - 1) * 2];
             for (int index = 0; index < tmpStringBuffer.Length; index++)
             {
-                tmpStringBuffer[index] = mBinary[mDataOffsetInBinary + headerSize + (index * 2)];
+                tmpStringBuffer[index] = mBinary[mDataOffsetInBinary + headerSize + index];
             }
-            mFileNameString = Encoding.UTF8.GetString(tmpStringBuffer, 0, tmpStringBuffer.Length);
+            mFileNameString = Encoding.Unicode.GetString(tmpStringBuffer, 0, tmpStringBuffer.Length);
         }
 
         public String FileName
