@@ -398,6 +398,17 @@ namespace Uefi
 
 			mData = new Byte[nvarDataLength];
 			Array.Copy(data, nameOffset, mData, 0, mData.Length);
+
+			// Take the flags, GUID and extended header that go with the new name and data
+			mNvar.Flags = nvar.Flags;
+			if ((nvar.Flags & (NvramVariable.NVRAM_FLAG_DATA_ONLY | NvramVariable.NVRAM_FLAG_GUID)) == NvramVariable.NVRAM_FLAG_GUID)
+			{
+				mGuid = nvarGuid;
+			}
+			mGuidIndex = nvarGuidIndex;
+			mExtFlags = nvarExtFlags;
+			mExtData = nvarExtData;
+			mExtSize = nvarExtSize;
 		}
 
 		[Category("EFI Variable")]
