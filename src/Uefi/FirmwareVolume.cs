@@ -263,10 +263,8 @@ namespace Uefi
             {
                 byte[] var_bytes = variable.ToBytes();
 
-                // Uses >= rather than >, so a variable is written only if at least one 0xFF byte
-                // is left after it. The first variable that does not fit ends the loop, and every
-                // variable after it is left out, even a smaller one.
-                if(length + var_bytes.Length >= mNvstorageLength) break;
+                // Variables that do not fit in the variable area stop the build, so none is left out.
+                if(length + var_bytes.Length > mNvstorageLength) throw new InvalidOperationException("The variables do not fit in the variable store.");
 
                 Array.Copy(var_bytes, 0, bytes, length, var_bytes.Length);
                 length += var_bytes.Length;

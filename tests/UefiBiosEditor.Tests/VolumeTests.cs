@@ -74,6 +74,9 @@ namespace UefiBiosEditor.Tests
             Assert.Equal((uint)pk.Data.Length, pk.DataSize);
             Assert.Equal(SystemNvDataFv.EdkiiWorkingBlockSignatureGuid, store.FaultTolerant.WorkingBlockHeader.Signature);
             Assert.Equal(0xFE0UL, store.FaultTolerant.WorkingBlockHeader.WriteQueueSize);
+            // Grown past the variable area, the store does not build.
+            pk.Data = new byte[0x10000];
+            Assert.Throws<InvalidOperationException>(() => store.Build());
 
             // In a volume of two stores and a working block, the second store and its working block
             // end where the volume ends.
