@@ -143,10 +143,21 @@ namespace UefiBiosEditor
                 // The timing covers rebuilding the image and writing it.
                 TimeSpan startTime = new TimeSpan(DateTime.Now.Ticks);
 
-                bw = new BinaryWriter(saveFileDialog1.OpenFile());
                 // The saved file is the rebuilt image, not the bytes originally read, so reclaims
-                // and edits are included.
-                bw.Write(CurrentFirmwareImage.Build());
+                // and edits are included. It is built before the file is opened: variables that no
+                // longer fit in their store are reported, and the file is left as it was.
+                byte[] image;
+                try
+                {
+                    image = CurrentFirmwareImage.Build();
+                }
+                catch (InvalidOperationException ex)
+                {
+                    MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
+                bw = new BinaryWriter(saveFileDialog1.OpenFile());
+                bw.Write(image);
                 bw.Flush();
                 bw.Close();
 

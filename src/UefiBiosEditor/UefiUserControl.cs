@@ -542,9 +542,20 @@ namespace UefiBiosEditor
       {
         // The tick difference gives the elapsed export time in milliseconds for the log.
         TimeSpan s1 = new TimeSpan(DateTime.Now.Ticks);
+        // Build() is written, not ToBytes(), so the export is the rebuilt binary. It is built
+        // before the file is opened: variables that no longer fit in their store are reported.
+        byte[] bytes;
+        try
+        {
+          bytes = binary.Build();
+        }
+        catch (InvalidOperationException ex)
+        {
+          MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+          return;
+        }
         writer = new BinaryWriter(saveFileDialog1.OpenFile());
-        // Build() is written, not ToBytes(), so the export is the rebuilt binary.
-        writer.Write(binary.Build());
+        writer.Write(bytes);
         writer.Flush();
         writer.Close();
         TimeSpan s2 = new TimeSpan(DateTime.Now.Ticks);
