@@ -154,10 +154,10 @@ namespace Uefi
             ProcessNvStorage();
 
             FaultTolerant = null;
-            // A fault tolerant working block is read only when the image holds bytes beyond the
-            // variable area. Its length is what is left of the volume after the header, the store
-            // header and the variable area.
-            if(mBinary.Length > mNvstorageOffset + mNvstorageLength)
+            // A fault tolerant working block is read only when the volume and the image hold bytes
+            // beyond the variable area. Its length is what is left of the volume after the header,
+            // the store header and the variable area.
+            if(Math.Min(mBinary.Length, mDataOffsetInBinary + mDataLengthInBinary) > mNvstorageOffset + mNvstorageLength)
             {
                 // The working block may start some blocks later (an event log area can sit in
                 // between): its signature is looked for block by block up to the volume end.
@@ -263,10 +263,8 @@ namespace Uefi
             {
                 byte[] var_bytes = variable.ToBytes();
 
-                // Uses >= rather than >, so a variable is written only if at least one 0xFF byte
-                // is left after it. The first variable that does not fit ends the loop, and every
-                // variable after it is left out, even a smaller one.
-                if(length + var_bytes.Length >= mNvstorageLength) break;
+                // Variables that do not fit in the variable area stop the build, so none is left out.
+                if(length + var_bytes.Length > mNvstorageLength) throw new InvalidOperationException("The variables do not fit in the variable store.");
 
                 Array.Copy(var_bytes, 0, bytes, length, var_bytes.Length);
                 length += var_bytes.Length;
@@ -513,13 +511,16 @@ namespace Uefi
         }
 
         /// <summary>
-        /// Rebuilds the parsed view from mHeader and mBinary. The store fields are cleared first,
-        /// so a call from Replace does not keep stores from earlier data.
+        /// Rebuilds the parsed view from mHeader and mBinary. The store, file and extension header
+        /// fields are cleared first, so a call from Replace does not keep them from earlier data.
         /// </summary>
         private void ProcessFirmwareVolume()
         {
             mSysNvDataFv = null;
             mSysNvDataFv2 = null;
+            mFirmwareFileList = null;
+            mExtHeader = null;
+            mExtEntry = null;
             if(mHeader.ExtHeaderOffset != 0)
             {
                 EFI_FIRMWARE_VOLUME_EXT_HEADER exth = CommonMethod.ConvertDataToStructure<EFI_FIRMWARE_VOLUME_EXT_HEADER>(mBinary, mDataOffsetInBinary + mHeader.ExtHeaderOffset);
@@ -601,8 +602,11 @@ namespace Uefi
                 {
                     // A second store is tried right after the first one, at the first store's
                     // offset plus its declared size. It is kept only if it also has a GUID-signed
-                    // store header.
-                    mSysNvDataFv2 = new SystemNvDataFv(mHeader, mBinary, mSysNvDataFv.VariableStoreHeader.Offset + (int)mSysNvDataFv.VariableStoreHeader.Size);
+                    // store header. Its header's FvLength leaves out the first store's size, so its
+                    // area and working block end where the volume ends.
+                    EFI_FIRMWARE_VOLUME_HEADER fvh2 = mHeader;
+                    fvh2.FvLength -= mSysNvDataFv.VariableStoreHeader.Size;
+                    mSysNvDataFv2 = new SystemNvDataFv(fvh2, mBinary, mSysNvDataFv.VariableStoreHeader.Offset + (int)mSysNvDataFv.VariableStoreHeader.Size);
 
                     if(mSysNvDataFv2.VariableStoreHeader == null)
                     {

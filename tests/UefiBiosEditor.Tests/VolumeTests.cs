@@ -49,6 +49,13 @@ namespace UefiBiosEditor.Tests
             Assert.Contains("PlatformDxe", names);
             Assert.Contains("PcdDxe", names);
             Assert.True(names.Count > 50);
+
+            // Replaced with a volume of an unknown file system, it lists no files and builds the new bytes.
+            byte[] data = Firmware.Volume(volumes[2].FvLength, 0, new byte[0]);
+            Guid.NewGuid().ToByteArray().CopyTo(data, 16);
+            volumes[2].Replace(data);
+            Assert.Empty(volumes[2].FirmwareFiles);
+            Assert.Equal(data, volumes[2].Build());
         }
 
         [Fact]
@@ -67,6 +74,19 @@ namespace UefiBiosEditor.Tests
             Assert.Equal((uint)pk.Data.Length, pk.DataSize);
             Assert.Equal(SystemNvDataFv.EdkiiWorkingBlockSignatureGuid, store.FaultTolerant.WorkingBlockHeader.Signature);
             Assert.Equal(0xFE0UL, store.FaultTolerant.WorkingBlockHeader.WriteQueueSize);
+            // Grown past the variable area, the store does not build.
+            pk.Data = new byte[0x10000];
+            Assert.Throws<InvalidOperationException>(() => store.Build());
+
+            // In a volume of two stores and a working block, the second store and its working block
+            // end where the volume ends.
+            Func<int, byte[]> Store = size => Firmware.Bytes(SystemNvDataFv.EfiAuthenticatedVariableGuid, size, 0xFE5A, 0)
+                .Concat(Firmware.Erased(size - 28)).ToArray();
+            byte[] two = Firmware.Volume(0x2000, 0, Store(0x7B8).Concat(Store(0x800)).Concat(SystemNvDataFv.EdkiiWorkingBlockSignatureGuid.ToByteArray()).ToArray());
+            SystemNvDataFv.EfiSystemNvDataFvGuid.ToByteArray().CopyTo(two, 16);
+            SystemNvDataFv second = RootVolumes(two).Single().NvStorage2;
+            Assert.Equal(0x2000, second.Offset + second.Length);
+            Assert.Equal(0x2000, second.FaultTolerant.Offset + second.FaultTolerant.Length);
         }
 
         static readonly Guid Inline = new Guid("11111111-2222-3333-4444-555555555555");
@@ -104,7 +124,7 @@ namespace UefiBiosEditor.Tests
         }
 
         [Fact]
-        public void NvarStoreKeepsInlineGuidsAndThreeByteExtHeadersThroughBuild()
+        public void NvarStoreKeepsItsGuidsThroughBuildAndReclaimTakesTheNewestData()
         {
             byte[] image = NvarStore();
             NvarStorage storage = new NvarStorage(image, 0, image.Length);
@@ -116,6 +136,25 @@ namespace UefiBiosEditor.Tests
             NvarStorage again = new NvarStorage(image, 0, image.Length);
             Assert.Equal(new[] { "Inline", "Ext", "Indexed" }, again.VariableList.Select(v => v.Name));
             Assert.Equal(new[] { Inline, Inline, Stored }, again.VariableList.Select(v => v.VendorGuid));
+
+            // Grown to end where the GUID store starts, the variables build; one byte more does not.
+            EfiVariable indexed = again.VariableList[2];
+            indexed.Data = new byte[indexed.Data.Length + image.Length - 16 - again.VariableList.Sum(v => v.VariableLength)];
+            again.Build();
+            Assert.Equal(new[] { Inline, Inline, Stored }, new NvarStorage(image, 0, image.Length).VariableList.Select(v => v.VendorGuid));
+            indexed.Data = new byte[indexed.Data.Length + 1];
+            Assert.Throws<InvalidOperationException>(() => again.Build());
+
+            // Updated twice (Chain, then data 2, then data 3), Chain reclaims the newest data.
+            byte[] chain = Nvar(0x83, "Chain", new byte[] { 1 }, new byte[0]);
+            chain[6] = (byte)chain.Length;
+            chain[7] = chain[8] = 0;
+            byte[] chained = chain.Concat(Firmware.Bytes(Encoding.ASCII.GetBytes("NVAR"), (ushort)11, (ushort)11, (byte)0, (byte)0x88, (byte)2))
+                .Concat(Firmware.Bytes(Encoding.ASCII.GetBytes("NVAR"), (ushort)11, (ushort)0xFFFF, (byte)0xFF, (byte)0x88, (byte)3))
+                .Concat(Firmware.Erased(0x40)).ToArray();
+            NvarStorage updated = new NvarStorage(chained, 0, chained.Length);
+            updated.Reclaim();
+            Assert.Equal(new byte[] { 3 }, updated.VariableList.Single().Data);
         }
 
         [Fact]
